@@ -76,7 +76,7 @@ public class EtceteraEventListener_iOS : MonoBehaviour
 				title = "Shadow Zin";
 				urlKey = "market://details?id=com.elvitec.ShinobiZinGoogleGlobal";
 			}
-			else if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KR)
+			else if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN)
 			{
 				title = "Shadow Zin";
 				urlKey = "market://details?id=com.elvitec.ShinobiZinGoogleKr";
@@ -164,7 +164,7 @@ public class EtceteraEventListener_iOS : MonoBehaviour
 		key = TextDB.Instance().GetString(615);
 		if( text == key )
 		{
-			ElviTec_Network.Instance().Send(ElviTec_Network.PTS_GIFTBOX_LIST);
+			ElviTec_Network.Instance().Send(ElviTec_Network.PTC_GIFTBOX_LIST_ASK);
 		}
 	}
 }

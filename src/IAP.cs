@@ -23,6 +23,18 @@ public class IAP : MonoBehaviour {
 	
 	void Awake()
 	{
+		IABAndroidManager.purchaseSucceededEvent += PurchaseSucceeded;
+	}
+	
+	void OnDestroy()
+	{
+		IABAndroidManager.purchaseSucceededEvent -= PurchaseSucceeded;
+	}
+	
+	// Both billing bridges (Google and T store) report a paid purchase here.
+	void PurchaseSucceeded(string contentsId)
+	{
+		PurchaseProcess(contentsId, 1);
 	}
 	
 	void Start()
@@ -62,7 +74,7 @@ public class IAP : MonoBehaviour {
 			{
 				CallJavaCode.Instance().purchaseProduct( contentsId );	
 			}
-			else if( Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREA)
+			else if( Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN)
 			{
 				IABAndroid.purchaseProduct(contentsId);
 			}
@@ -260,7 +272,7 @@ public class IAP : MonoBehaviour {
 			purchaseCharacterIdDB[0] = "com.elvitec.global.shinobizin_akita";
 			purchaseCharacterIdDB[1] = "com.elvitec.global.shinobizin_kaya";
 		}
-		else if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREA)
+		else if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN)
 		{
 			purchaseCoinIdDB = new Dictionary<int, string>();
 			purchaseCoinIdDB[0] = "com.elvitec.kr.shinobizin.coin.e";

@@ -342,7 +342,7 @@ public class ShopStateStar : StateBase
 			string purchaseMessage = TextDB.Instance().GetString(423);												
 			CURRENCY currency = Platform.Instance().GetCurrency();			
 			// For a currency other than DOLLOR or WON, the message keeps its unformatted text.
-			if (currency == CURRENCY.DOLLOR)
+			if (currency == CURRENCY.DOLLAR)
 			{
 				string price = m_CoinDollarName[m_CurCoinNum] + " " +  TextDB.Instance().GetString(0801);
 				purchaseMessage = string.Format(purchaseMessage, price, m_StarCount[m_CurCoinNum]);
@@ -433,7 +433,7 @@ public class ShopStateStar : StateBase
 	public void CreateCashByCurrency( int CurrentIndex )
 	{
 		CURRENCY currency = Platform.Instance().GetCurrency();		
-		if ( currency == CURRENCY.DOLLOR )
+		if ( currency == CURRENCY.DOLLAR )
 		{	
 			GameObject UiCamObject = GameObject.Find("UiCamera");		
 			m_CoinDollar.CreateFloatNumber( m_CoinDollarName[ CurrentIndex ], 6.0f );
@@ -468,7 +468,7 @@ public class ShopStateStar : StateBase
 	public void ChangeCashByCurrency( int CurrentIndex )
 	{
 		CURRENCY currency = Platform.Instance().GetCurrency();		
-		if ( currency == CURRENCY.DOLLOR )
+		if ( currency == CURRENCY.DOLLAR )
 		{	
 			m_CoinDollar.SetFloatNumber(m_CoinDollarName[ CurrentIndex ]);				
 		}
