@@ -260,7 +260,7 @@ public class ShopStateStar : StateBase
 		ShowCurStateUi( true );		
 		
 		m_CoinDollar = new ShowNumberTexture();
-		// CreateCashByCurrency builds the number only for DOLLOR or WON; under any other currency
+		// CreateCashByCurrency builds the number only for DOLLAR or WON; under any other currency
 		// m_CoinDollar stays empty, and later updates do nothing.
 		CreateCashByCurrency( m_CurCoinNum );
 		ChangeCashByCurrency( m_CurCoinNum );
@@ -341,7 +341,7 @@ public class ShopStateStar : StateBase
 			
 			string purchaseMessage = TextDB.Instance().GetString(423);												
 			CURRENCY currency = Platform.Instance().GetCurrency();			
-			// For a currency other than DOLLOR or WON, the message keeps its unformatted text.
+			// For a currency other than DOLLAR or WON, the message keeps its unformatted text.
 			if (currency == CURRENCY.DOLLAR)
 			{
 				string price = m_CoinDollarName[m_CurCoinNum] + " " +  TextDB.Instance().GetString(0801);

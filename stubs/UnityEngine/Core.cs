@@ -10,7 +10,8 @@ namespace UnityEngine
 	public class Object
 	{
 		static int s_NextId;
-		readonly int m_InstanceID = ++s_NextId;
+		internal int m_InstanceID = ++s_NextId;
+		internal static int NextId() { return ++s_NextId; }
 		string m_Name = "";
 		internal bool m_Destroyed;
 
@@ -464,6 +465,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
+			Engine.FillSerializedFields(c);
 			m_Components.Add(c);
 			c.OnAddedInternal();
 			MonoBehaviour mb = c as MonoBehaviour;

@@ -65,6 +65,8 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
+			GUI.Reset();
+			Resources.Reset();
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = "";
 		}
@@ -370,6 +372,31 @@ namespace UnityEngine
 				Call(mb, "OnLevelWasLoaded");
 		}
 
+		// Unity's serializer gives a script's public (or [SerializeField]) fields a value: empty arrays
+		// and lists, empty strings, and new objects of serializable classes such as GUIStyle.
+		internal static void FillSerializedFields(Component c)
+		{
+			if (!(c is MonoBehaviour))
+				return;
+			for (Type type = c.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null)
+						continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string))
+						f.SetValue(c, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
+						f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && (ft == typeof(GUIStyle) || ft.IsDefined(typeof(SerializableAttribute), false)) && ft.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(c, Activator.CreateInstance(ft));
+				}
+			}
+		}
+
 		// Instantiate: a copy of the object, its children and components; references inside the
 		// copied hierarchy point at the copies.
 		internal static Object Clone(Object original, Transform parent)
@@ -424,6 +451,7 @@ namespace UnityEngine
 				Component sc = src.m_Components[i];
 				Component c = (Component)s_MemberwiseClone.Invoke(sc, null);
 				c.m_GameObject = go;
+				c.m_InstanceID = Object.NextId();
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null)
 				{

@@ -116,7 +116,7 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static bool changed;
 
-		// Press tracking, updated once a frame: where the current press of the mouse began.
+		// Where the current press of the mouse began, and in which frame.
 		static int s_PressFrame = -1;
 		static bool s_Pressing;
 		static Vector2 s_PressStart;
@@ -171,17 +171,16 @@ namespace UnityEngine
 			return Input.GetMouseButton(0) || Input.GetButton("Fire1");
 		}
 
+		// A press begins at the first call that sees the button held (or pressed down in a new frame).
 		static void TrackPress()
 		{
-			if (s_PressFrame == Time.frameCount)
-				return;
-			s_PressFrame = Time.frameCount;
 			bool down = Input.GetMouseButtonDown(0) || Input.GetButtonDown("Fire1");
 			if (!Held())
 				s_Pressing = false;
-			else if (down || !s_Pressing)
+			else if (!s_Pressing || (down && s_PressFrame != Time.frameCount))
 			{
 				s_Pressing = true;
+				s_PressFrame = Time.frameCount;
 				s_PressStart = MouseInGui();
 			}
 		}

@@ -7,6 +7,29 @@ using System.Text;
 
 namespace UnityEngine
 {
+	// Tells a component from its Instantiate copy, which starts with the same field values (the
+	// engine remaps fields that hold components, so a plain `this` field would not do).
+	sealed class CopyGuard
+	{
+		readonly object m_Owner;
+
+		CopyGuard(object owner)
+		{
+			m_Owner = owner;
+		}
+
+		// True when `owner` is a copy seeing its original's guard for the first time; it then
+		// takes a guard of its own and should copy what it must not share.
+		internal static bool IsNewCopy(ref CopyGuard guard, object owner)
+		{
+			if (guard != null && ReferenceEquals(guard.m_Owner, owner))
+				return false;
+			bool copy = guard != null;
+			guard = new CopyGuard(owner);
+			return copy;
+		}
+	}
+
 	public class Shader : Object
 	{
 		static Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
@@ -187,23 +210,14 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
-		Renderer m_Self;
-
-		public Renderer()
-		{
-			m_Self = this;
-		}
+		CopyGuard m_Guard;
 
 		public bool enabled = true;
 
-		// Instantiate copies the fields; a copy gets its own material array here.
 		void Own()
 		{
-			if (!ReferenceEquals(m_Self, this))
-			{
-				m_Self = this;
+			if (CopyGuard.IsNewCopy(ref m_Guard, this))
 				m_Materials = (Material[])m_Materials.Clone();
-			}
 		}
 
 		Material Instance(int index)
@@ -275,7 +289,7 @@ namespace UnityEngine
 			get { return (Material[])m_Materials.Clone(); }
 			set
 			{
-				m_Self = this;
+				Own();
 				m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
 			}
 		}
@@ -592,7 +606,8 @@ namespace UnityEngine
 	// Plays nothing; records what was played in `played` and keeps isPlaying for the clip's length.
 	public class AudioSource : Behaviour
 	{
-		AudioSource m_Self;
+		CopyGuard m_Guard;
+		List<string> m_Played = new List<string>();
 		float m_Volume = 1.0f;
 		float m_PlayEnd = -1.0f;
 		float m_OneShotEnd = -1.0f;
@@ -607,20 +622,14 @@ namespace UnityEngine
 		public float dopplerLevel = 1.0f;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 
-		// Names of the clips played (Play and PlayOneShot), oldest first.
-		public List<string> played = new List<string>();
-
-		public AudioSource()
+		// Names of the clips played (Play and PlayOneShot), oldest first; a copy starts empty.
+		public List<string> played
 		{
-			m_Self = this;
-		}
-
-		void Own()
-		{
-			if (!ReferenceEquals(m_Self, this))
+			get
 			{
-				m_Self = this;
-				played = new List<string>();
+				if (CopyGuard.IsNewCopy(ref m_Guard, this))
+					m_Played = new List<string>();
+				return m_Played;
 			}
 		}
 
@@ -650,7 +659,6 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			Own();
 			if (clip == null)
 				return;
 			played.Add(clip.name);
@@ -676,7 +684,6 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
-			Own();
 			if (clip == null)
 				return;
 			played.Add(clip.name);
@@ -882,23 +889,17 @@ namespace UnityEngine
 	// AddClip gave it a clip.
 	public class Animation : Behaviour, IEnumerable
 	{
-		Animation m_Self;
+		CopyGuard m_Guard;
 		List<AnimationState> m_States = new List<AnimationState>();
 
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
-		public Animation()
-		{
-			m_Self = this;
-		}
-
 		void Own()
 		{
-			if (!ReferenceEquals(m_Self, this))
+			if (CopyGuard.IsNewCopy(ref m_Guard, this))
 			{
-				m_Self = this;
 				List<AnimationState> states = new List<AnimationState>();
 				foreach (AnimationState state in m_States)
 					states.Add(state.Copy(this));
@@ -1178,7 +1179,31 @@ namespace UnityEngine
 				material.name = baseName;
 				return material;
 			}
-			return GameObject.CreateAsset(baseName);
+			return LoadPrefab(File.ReadAllLines(file), baseName);
+		}
+
+		// A prefab file in its plainest form: lines "component Type..." for the root and
+		// "child Name Type..." for a child object, with engine or game component types.
+		static GameObject LoadPrefab(string[] lines, string baseName)
+		{
+			GameObject root = GameObject.CreateAsset(baseName);
+			foreach (string line in lines)
+			{
+				string[] words = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length < 2 || (words[0] != "component" && words[0] != "child"))
+					continue;
+				GameObject target = root;
+				int first = 1;
+				if (words[0] == "child")
+				{
+					target = GameObject.CreateAsset(words[1]);
+					target.transform.parent = root.transform;
+					first = 2;
+				}
+				for (int i = first; i < words.Length; i++)
+					target.AddComponent(Engine.FindType("UnityEngine." + words[i]) ?? Engine.FindType(words[i]));
+			}
+			return root;
 		}
 
 		static int BigEndian(byte[] b, int at, int count)

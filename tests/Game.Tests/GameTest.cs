@@ -26,6 +26,13 @@ namespace Game.Tests
 			ResetSingleton<ShopStateHandler>();
 			ResetSingleton<ItemManager>();
 			iTweenPath.ClearPath();
+			EtceteraAndroid.Reset();
+			IABAndroid.Reset();
+			FlurryAndroid.Reset();
+			MobclixAndroid.Reset();
+			OpenFeintFacade.Reset();
+			com.ralmedex.RalmedexPlugin.Reset();
+			com.tapjoy.TapjoyConnect.Reset();
 		}
 
 		public virtual void Dispose()
