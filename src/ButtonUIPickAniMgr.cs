@@ -108,7 +108,7 @@ public class ButtonUIPickAniMgr : MonoBehaviour {
 			return;
 		}
 
-		if((button.active == false) || (button.renderer.active == false))
+		if((button.active == false) || (button.renderer.enabled == false))
 		{
 			return;
 		}

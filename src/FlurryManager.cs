@@ -85,6 +85,7 @@ public class FlurryManager : MonoBehaviour {
         if(isStartFlurry)
         {
 			isStartFlurry = false;
+	        FlurryAndroid.onStartSession("YOUR_FLURRY_API_KEY_1");
 		}
         else
         {

@@ -84,6 +84,7 @@ public class GooglePlayer : MonoBehaviour {
 		useText = basicText + userID;
 		
 		googleData.ggData.id = long.Parse(newId);
+		needUserID = false;
 	}
 	
 	public string GetUserID()

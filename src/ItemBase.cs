@@ -19,8 +19,8 @@ public class ItemBase : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Scale up multiplies by size and activates first so the tween can run; scale down divides, so
-	/// 1.5 gives 1.5x then back to 1x.
+	/// Scale up multiplies by size and activates first so the tween can run; scale down goes back to
+	/// localScale, so 1.5 gives 1.5x then back to 1x.
 	/// </summary>
 	public void SetScaleUI(bool scale,Vector3 localScale,float size){
 		Hashtable hash = new Hashtable();
@@ -30,7 +30,7 @@ public class ItemBase : MonoBehaviour {
 			targetScale = localScale*size;
 			gameObject.active = true;
 		}else{
-			targetScale = localScale/size;
+			targetScale = localScale;
 		}
 		
 		hash.Add("scale",targetScale);

@@ -115,7 +115,7 @@ public class ParrotScript : MonoBehaviour {
 	void FixedUpdate() {
 
 		// Stops looking once the patrolling lord has raised the alarm.
-		if ((int)state < (int)ParrotState.Throw && !(CharacterManager.Instance().IsDiscoveredByMonarch() == true)) {
+		if ((int)state < (int)ParrotState.NoticeThrow && !(CharacterManager.Instance().IsDiscoveredByMonarch() == true)) {
 			CheckPlayerInFOV();
 		}
 		parrotStateAction[state]();

@@ -67,7 +67,8 @@ public class StateChangeShop : StateBase
 		if( showItemEquip == true )
 		{
 			GameObject ItemDescript = GameObject.Find("EquipItem");
-			SetChildNameActive(curState.m_ItemName[curState.m_CurItemNum], ItemDescript, true);
+			curState.m_PreEquipNum = BagData.Instance().GetUseableItem();
+			SetChildNameActive(curState.m_ItemName[curState.m_PreEquipNum], ItemDescript, true);
 			curState.m_bEquipItem = true;
 		}
 		else
@@ -319,8 +320,6 @@ public class StateChangeShop : StateBase
 			if( curState1.m_bEquipItem == true )
 			{		
 				GameObject ItemDescript = GameObject.Find("EquipItem");
-				// Hides by m_PreEquipNum, which may differ from the m_CurItemNum shown in Init if
-				// equipment changed meanwhile.
 				SetChildNameActive(curState1.m_ItemName[curState1.m_PreEquipNum], ItemDescript, false);
 			}
 			

@@ -179,6 +179,7 @@ public class StateMainMenu : StateBase
         // Hides everything under MainMenuUI except OptionButton, and always collapses the option
         // sub-buttons.
         ShowCurStateUi(false);
+        m_bSoundOpt = false;
     }
 
     private void ShowCurStateUi(bool show)

@@ -102,5 +102,6 @@ public class StoneMove : MonoBehaviour
 
     private void PlayStoneSound()
     {
+        SoundManager.Instance().EffectSound().PlayStoneSound();
     }
 }

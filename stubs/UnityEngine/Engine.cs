@@ -50,7 +50,7 @@ namespace UnityEngine
 			s_LevelNames[index] = name;
 		}
 
-		// Destroys every object and clears the loop's state (for tests); registered levels stay.
+		// Destroys every object and clears the loop's state and registered levels (for tests).
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.s_All.ToArray())
@@ -59,6 +59,9 @@ namespace UnityEngine
 			GameObject.s_All.Clear();
 			s_DestroyQueue.Clear();
 			s_Loads.Clear();
+			s_LevelsByName.Clear();
+			s_LevelsByIndex.Clear();
+			s_LevelNames.Clear();
 			Errors.Clear();
 			QuitRequested = false;
 			s_FixedAccumulator = 0f;

@@ -702,6 +702,8 @@ namespace UnityEngine
 		public float maxEmission = 50.0f;
 		public float minEnergy = 1.0f;
 		public float maxEnergy = 1.0f;
+		public Vector3 worldVelocity = Vector3.zero;
+		public Vector3 localVelocity = Vector3.zero;
 
 		public int particleCount
 		{
@@ -724,6 +726,15 @@ namespace UnityEngine
 		{
 			m_Count = 0;
 		}
+	}
+
+	// Legacy particle collisions: while its emitter emits, the particles' path (emitter velocity
+	// times maxEnergy) meets the first collider on collidesWith; with sendCollisionMessage both
+	// objects get OnParticleCollision (Physics.Simulate, each fixed step).
+	public class WorldParticleCollider : Component
+	{
+		public bool sendCollisionMessage;
+		public LayerMask collidesWith = -1;
 	}
 
 	public enum WrapMode

@@ -757,6 +757,27 @@ namespace UnityEngine
 				}
 			}
 			UpdateTriggers();
+			ParticleCollisions();
+		}
+
+		static void ParticleCollisions()
+		{
+			foreach (Object o in Object.FindObjectsOfType(typeof(WorldParticleCollider)))
+			{
+				WorldParticleCollider wpc = (WorldParticleCollider)o;
+				ParticleEmitter pe = wpc.particleEmitter;
+				if (!wpc.sendCollisionMessage || pe == null || !pe.enabled || !pe.emit)
+				{
+					continue;
+				}
+				Vector3 v = pe.worldVelocity + wpc.transform.TransformDirection(pe.localVelocity);
+				RaycastHit hit;
+				if (v.sqrMagnitude > 0f && Cast(wpc.transform.position, v.normalized, out hit, v.magnitude * pe.maxEnergy, wpc.collidesWith))
+				{
+					wpc.gameObject.SendMessage("OnParticleCollision", hit.collider.gameObject, SendMessageOptions.DontRequireReceiver);
+					hit.collider.gameObject.SendMessage("OnParticleCollision", wpc.gameObject, SendMessageOptions.DontRequireReceiver);
+				}
+			}
 		}
 
 		// Forgets the trigger pairs (no Exit is sent) and restores the default gravity.

@@ -16,5 +16,35 @@ namespace Game.Tests
 			Assert.IsType<StateLogo>(States.CurrentState);
 			NoErrors();
 		}
+
+		// A return from play reloads Main; the second Main's handler goes to loading, bound for the
+		// main menu (GameStateHandler.AddGameState's else branch), not to the logo again.
+		[Fact]
+		public void ASecondMainAfterLeavingPlayGoesToLoadingTheMainMenu()
+		{
+			Engine.RegisterLevel("Main", 1, () => MainLoop());
+			GameData.CurrentStage = 1;
+			GameObject first = MainLoop();
+			Frames(1);
+			Platform platform = new GameObject("Platform").AddComponent<Platform>();
+			platform.androidMarket = ANDROID_MARKET.GOOGLE_KOREAN;
+			new GameObject("SlideMenu");
+			Camera cam = UiCamera("markCamera");
+			GameObject stageList = UiButton("button_stage_list", null, 0, 0);
+			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_PLAYING);
+			Frames(2);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_PLAYING, States.CurrentStateIndex);
+
+			Tap(cam.WorldToScreenPoint(stageList.transform.position));
+			Frames(2);
+			GameObject second = GameObject.Find("MainLoop");
+			Assert.False(first);
+			Assert.NotSame(first, second);
+			Assert.Equal("LoadStage", Application.loadedLevelName);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, GameData.m_LoadingNextState);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_SELECTCHAPTER, States.m_FromInGameGoState);
+			NoErrors();
+		}
 	}
 }

@@ -25,6 +25,19 @@ namespace Game.Tests
 			ResetSingleton<GameStateHandler>();
 			ResetSingleton<ShopStateHandler>();
 			ResetSingleton<ItemManager>();
+			// The game's statics start again from their initial values, as in a new process.
+			foreach (Type t in typeof(Main).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters)
+					continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+						f.SetValue(null, null);
+				if (t.TypeInitializer != null)
+					t.TypeInitializer.Invoke(null, null);
+			}
+			// OpenFeintInit runs once per process; a new launch starts it again.
+			typeof(OpenFeintManager).GetField("openFeint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			iTweenPath.ClearPath();
 			EtceteraAndroid.Reset();
 			IABAndroid.Reset();
@@ -87,6 +100,27 @@ namespace Game.Tests
 		{
 			Tap(cam.WorldToScreenPoint(target.transform.position));
 			Frames(20);
+		}
+
+		// An orthographic UI camera whose world x, y are screen pixels from the screen's centre.
+		protected static Camera UiCamera(string name)
+		{
+			Camera cam = new GameObject(name).AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = Screen.height / 2f;
+			return cam;
+		}
+
+		// A button the camera's ray can hit: a renderer and an 80x80 box collider in front of it.
+		protected static GameObject UiButton(string name, GameObject parent, float x, float y)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null)
+				go.transform.parent = parent.transform;
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<BoxCollider>().size = new Vector3(80, 80, 1);
+			go.transform.position = new Vector3(x, y, 100);
+			return go;
 		}
 
 		protected static void NoErrors()

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class Job38ShopStarTests : ShopTest
+	{
+		[Fact]
+		public void ShurikenSetNeedsPaidBillingAndCountsTowardChapterGates()
+		{
+			EnterShop();
+			TapUi("shop_trap_icon");
+			StateChangeShop hub = (StateChangeShop)States.CurrentState;
+			ShopStateStar stars = Page<ShopStateStar>(ShopStateHandler.SHOPSTATE.SHOP_STATE_STAR);
+			Assert.Equal(50, Shown(stars, "m_StarNumTex"));
+			TapUi("shop_buy");
+			Assert.Equal("Buy 50 shuriken for 9.99 USD?", EtceteraAndroid.alertMessage);
+			EtceteraAndroidManager.ClickAlertButton(Text(424));
+			Frames(2);
+			Assert.Equal(0, PlayData.Instance().GetAllStarCnt());
+
+			TapUi("shop_buy");
+			IABAndroid.SucceedNextPurchase();
+			EtceteraAndroidManager.ClickAlertButton(Text(424));
+			Frames(2);
+			Assert.Equal("com.elvitec.global.shinobizin.shuriken_d", IABAndroid.purchaseRequests[1]);
+			Assert.Equal(50, BagData.Instance().GetExtraShuriken());
+			Assert.Contains("<extraShuriken>50</extraShuriken>", Saved("bb1829ayvcso"));
+			Assert.Equal(50, Shown(hub, "m_CurStar"));
+			// Past the gate of chapter 2 (30 stars), short of chapter 3 (55).
+			Assert.InRange(PlayData.Instance().GetAllStarCnt(), GameData.m_OpenChapterStarnum[0], GameData.m_OpenChapterStarnum[1] - 1);
+			NoErrors();
+		}
+	}
+}
