@@ -77,6 +77,8 @@ public class ExitProcess : MonoBehaviour
 		// With the door closed only the message is shown; the result sequence does not start.
 		if (MissionInfoProcess.Instance().IsOpenExitDoor() == false) {
 			var errorMessage = MissionInfoProcess.Instance().MessageForWhyDontOpenExitDoor();
+			foreach (ExText t in exitText.exText)
+				t.SetText(errorMessage);
 			exitText.ShowOn();
 			showExitText = true;	
 			showExitTextTime = Time.time;

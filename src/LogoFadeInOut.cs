@@ -60,7 +60,9 @@ public class LogoFadeInOut : MonoBehaviour {
 		if(logoStep<logoRenderer.Length){
 			FadeInOutProcessForLogo(logoStep);
 		}
-		else{
+		else if(step == 0){
+			// Starts the game once; step 2 keeps later fixed steps from starting it again.
+			step = 2;
 			// Only the TSTORE market shows the rating screen before the game starts.
 			if(Platform.Instance().GetMarket() != ANDROID_MARKET.TSTORE){
 				GameStart();

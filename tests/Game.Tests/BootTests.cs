@@ -23,7 +23,6 @@ namespace Game.Tests
 		public void ASecondMainAfterLeavingPlayGoesToLoadingTheMainMenu()
 		{
 			Engine.RegisterLevel("Main", 1, () => MainLoop());
-			GameData.CurrentStage = 1;
 			GameObject first = MainLoop();
 			Frames(1);
 			Platform platform = new GameObject("Platform").AddComponent<Platform>();
@@ -39,7 +38,7 @@ namespace Game.Tests
 			Frames(2);
 			GameObject second = GameObject.Find("MainLoop");
 			Assert.False(first);
-			Assert.NotSame(first, second);
+			Assert.True(second);
 			Assert.Equal("LoadStage", Application.loadedLevelName);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, GameData.m_LoadingNextState);

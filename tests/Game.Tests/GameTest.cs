@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -14,9 +15,28 @@ namespace Game.Tests
 	{
 		protected readonly string SaveDir;
 
+		static readonly List<KeyValuePair<FieldInfo, object>> s_InitialStatics = InitialStatics();
+
+		static List<KeyValuePair<FieldInfo, object>> InitialStatics()
+		{
+			List<KeyValuePair<FieldInfo, object>> list = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(Main).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters)
+					continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						list.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+			}
+			return list;
+		}
+
 		protected GameTest()
 		{
 			Engine.Reset();
+			// Levels registered by an earlier test are not this launch's scenes.
+			foreach (string levels in new[] { "s_LevelsByName", "s_LevelsByIndex", "s_LevelNames" })
+				((System.Collections.IDictionary)typeof(Engine).GetField(levels, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			SaveDir = Path.Combine(Path.GetTempPath(), "ninja-tests", Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = SaveDir;
 			Application.systemLanguage = SystemLanguage.English;
@@ -25,19 +45,10 @@ namespace Game.Tests
 			ResetSingleton<GameStateHandler>();
 			ResetSingleton<ShopStateHandler>();
 			ResetSingleton<ItemManager>();
-			// The game's statics start again from their initial values, as in a new process.
-			foreach (Type t in typeof(Main).Assembly.GetTypes())
-			{
-				if (t.ContainsGenericParameters)
-					continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-						f.SetValue(null, null);
-				if (t.TypeInitializer != null)
-					t.TypeInitializer.Invoke(null, null);
-			}
-			// OpenFeintInit runs once per process; a new launch starts it again.
-			typeof(OpenFeintManager).GetField("openFeint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			// The game's statics start again from their initial values, as in a new process (a type
+			// initializer runs once per process, so the values it left are kept and put back).
+			foreach (KeyValuePair<FieldInfo, object> s in s_InitialStatics)
+				s.Key.SetValue(null, s.Value is Array ? ((Array)s.Value).Clone() : s.Value);
 			iTweenPath.ClearPath();
 			EtceteraAndroid.Reset();
 			IABAndroid.Reset();

@@ -45,13 +45,6 @@ namespace Game.Tests
 			MainLoop();
 		}
 
-		// Registered levels outlive a test: later tests get an empty LogoSample again.
-		public override void Dispose()
-		{
-			Engine.RegisterLevel("LogoSample", 2, () => { });
-			base.Dispose();
-		}
-
 		static float Alpha(Renderer logo)
 		{
 			return logo.sharedMaterial.GetColor("_Color").a;
@@ -117,6 +110,10 @@ namespace Game.Tests
 				}
 			}
 			Assert.True(ratingShown);
+			// The game starts once: one loading screen, one analytics session.
+			Frames(3);
+			Assert.Equal(1, FlurryAndroid.sessionsStarted.Count);
+			Assert.Equal("LoadStage", Application.loadedLevelName);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, GameData.m_LoadingNextState);
 			// T store text is Korean whatever the device says; its offer wall is Tnk, not Tapjoy.

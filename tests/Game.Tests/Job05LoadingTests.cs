@@ -40,16 +40,6 @@ namespace Game.Tests
 			});
 		}
 
-		// Registered levels outlive a test: later tests get these levels empty again.
-		public override void Dispose()
-		{
-			string[] names = { "LoadStage", "mission_05", "mission_13", "opening", "MainMenu" };
-			int[] indices = { 3, 5, 13, 6, 7 };
-			for (int i = 0; i < names.Length; i++)
-				Engine.RegisterLevel(names[i], indices[i], () => { });
-			base.Dispose();
-		}
-
 		static int LoadUntil(GameStateHandler.GAMESTATE state)
 		{
 			int frames = 0;
@@ -117,7 +107,6 @@ namespace Game.Tests
 			GameData.CurrentStage = 13;
 			GameData.StartMissionName = "mission_13";
 			GameData.m_bGoChapterLoad = true;
-			StateLoading.beforeStage = -1;
 			GameData.m_LoadingNextState = GameStateHandler.GAMESTATE.GAME_STATE_PLAYING;
 			MobclixAndroid.bannerHidden = true;
 			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_LOADING);

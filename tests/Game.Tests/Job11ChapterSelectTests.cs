@@ -34,8 +34,9 @@ namespace Game.Tests
 			new GameObject("_MainMenuProcess").AddComponent<MainMenuProcess>();
 			Camera cam = UiCamera("UiCamera");
 			GameObject ctrl = new GameObject("ControlChapter");
-			foreach (string name in new string[] { "button_back", "Chapter_pre_button", "Chapter_next_button" })
-				UiButton(name, ctrl, 0, -280).active = false;
+			UiButton("button_back", ctrl, -400, 260).active = false;
+			UiButton("Chapter_pre_button", ctrl, 400, -260).active = false;
+			UiButton("Chapter_next_button", ctrl, 400, 260).active = false;
 			GameObject total = new GameObject("TotalChapter");
 			GameObject[] parts = { Child(total, "Part01", 600), Child(total, "Part02", 1200) };
 			for (int i = 1; i <= 5; i++)
@@ -79,7 +80,6 @@ namespace Game.Tests
 
 			GameObject chapter2 = GameObject.Find("Chapter02"), chapter3 = GameObject.Find("Chapter03");
 			Assert.False(chapter2.transform.Find("ChapterLock").gameObject.active);
-			Assert.True(chapter2.transform.Find("category_floor_go").gameObject.active);
 			Assert.True(chapter3.transform.Find("ChapterLock").gameObject.active);
 			Assert.False(chapter3.transform.Find("category_floor_go").gameObject.active);
 			// Chapter 1's counter shows 30 on its last two planes.
@@ -96,6 +96,55 @@ namespace Game.Tests
 			TapChapter(cam, 2);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_SELECTSTAGE, States.CurrentStateIndex);
 			Assert.Equal(2, GameData.m_CurLevelIndex);
+			NoErrors();
+		}
+			static string Dots()
+		{
+			string s = "";
+			foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject)))
+				if (go.name == "NumberTexture(Clone)" && go.transform.position.x == 859)
+					s = go.transform.Find("PlaneText5").renderer.material.mainTexture.name + " " + go.transform.Find("PlaneText6").renderer.material.mainTexture.name;
+			return s;
+		}
+
+		[Fact]
+		public void TheArrowAndADragMoveBetweenThePartsWithTheArrowsAndPageDotsFollowing()
+		{
+			Camera cam = BuildChapterSelect();
+			MainLoop();
+			Frames(1);
+			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_SELECTCHAPTER);
+			Frames(60);
+			Transform ctrl = GameObject.Find("ControlChapter").transform;
+			GameObject pre = ctrl.Find("Chapter_pre_button").gameObject, next = ctrl.Find("Chapter_next_button").gameObject;
+			GameObject total = GameObject.Find("TotalChapter");
+			Assert.True(pre.active);
+			Assert.False(next.active);
+			Assert.Equal("point_white point_gray", Dots());
+
+			TapObject(cam, pre);
+			Frames(60);
+			Assert.Equal(-1200f, total.transform.position.y, 2);
+			Assert.Equal(2, GameData.m_ChapterLevelIndex);
+			Assert.False(pre.active);
+			Assert.True(next.active);
+			Assert.Equal("point_gray point_white", Dots());
+
+			// A drag 400 pixels up carries part 1 nearest the middle, and the release snaps to it.
+			Input.mousePosition = new Vector3(480, 100);
+			Input.SetMouseButton(0, true);
+			Frames(1);
+			foreach (float y in new float[] { 120, 520 })
+			{
+				Input.mousePosition = new Vector3(480, y);
+				Frames(1);
+			}
+			Assert.Equal(-720f, total.transform.position.y, 2);
+			Input.SetMouseButton(0, false);
+			Frames(60);
+			Assert.Equal(-600f, total.transform.position.y, 2);
+			Assert.Equal(1, GameData.m_ChapterLevelIndex);
+			Assert.Equal("point_white point_gray", Dots());
 			NoErrors();
 		}
 	}

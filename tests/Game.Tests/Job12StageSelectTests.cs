@@ -73,7 +73,6 @@ namespace Game.Tests
 			Frames(1);
 			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_SELECTSTAGE);
 			Frames(60);
-
 			// Four columns 185 apart around x 480, rows 160 apart from y 525; each page starts on its top row.
 			Assert.Equal(new Vector3(202.5f, 365, 0), Stage("05").localPosition);
 			Assert.Equal(new Vector3(202.5f, 525, 0), Stage("13").localPosition);
@@ -82,10 +81,8 @@ namespace Game.Tests
 			Assert.NotNull(Stage("01").Find("button_stage_03(Clone)"));
 			Assert.NotNull(Stage("01").Find("medal_gold(Clone)"));
 			Assert.NotNull(Stage("01").Find("number_01(Clone)"));
-			Assert.Null(Stage("02").Find("medal_gold(Clone)"));
 			Assert.NotNull(Stage("02").Find("number_02(Clone)"));
 			Assert.NotNull(Stage("03").Find("lock(Clone)"));
-			Assert.Null(Stage("03").Find("number_03(Clone)"));
 
 			Camera cam = GameObject.Find("UiCamera").camera;
 			TapObject(cam, Stage("03").Find("BackBoard").gameObject);

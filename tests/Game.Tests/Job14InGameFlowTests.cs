@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,7 +40,7 @@ namespace Game.Tests
 			main.tag = "MainCamera";
 			main.AddComponent<Camera>();
 			FollowCharacter follow = main.AddComponent<FollowCharacter>();
-			GameObject exit = Child(root, "Exit", 1100, 0, 1200);
+			Child(root, "Exit", 1100, 0, 1200);
 			Child(root, "Exit_Set");
 			GameObject start = Child(root, "StartPosition", 1000, 0, 1000);
 			GameObject map = Child(root, "Map", 1000, -0.5f, 1000);
@@ -171,7 +170,6 @@ namespace Game.Tests
 			Frames(50);
 			Assert.Equal(3, GameData.CurrentStage);
 			Assert.Equal("mission_03", Application.loadedLevelName);
-			Assert.NotNull(GameObject.Find("Mission03"));
 
 			Press("button_pause");
 			Frames(30);

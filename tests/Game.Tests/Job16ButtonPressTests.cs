@@ -58,7 +58,11 @@ namespace Game.Tests
 			[Fact]
 		public void OnTheStageListAPressSlidOffAndReleasedOutsideEveryButtonIsDroppedAndTheNextTapIsTheOneThatCounts()
 		{
-			Engine.RegisterLevel("mission_01", 4, () => new GameObject("SlideMenu"));
+			Engine.RegisterLevel("mission_01", 4, () =>
+			{
+				new GameObject("SlideMenu");
+				UiCamera("markCamera");
+			});
 			Job12StageSelectTests.SaveProgress();
 			Job12StageSelectTests.BuildStageSelect();
 			MainLoop();
@@ -79,8 +83,8 @@ namespace Game.Tests
 
 			// The dropped press on stage 2 does not stand in for the next one.
 			TapObject(cam, GameObject.Find("Stage01").transform.Find("BackBoard").gameObject);
-			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
 			Assert.Equal("mission_01", GameData.StartMissionName);
+			Assert.Equal("mission_01", Application.loadedLevelName);
 			NoErrors();
 		}
 	}

@@ -124,7 +124,7 @@ namespace Game.Tests
 			Frames(40);
 			Assert.Equal(frozen, other.transform.position);
 			Assert.False(other.IsFindEnemy());
-			Assert.True(Stage.Until(() => Stage.Player.transform.position == Stage.Start, 1000));
+			Assert.True(Stage.Until(() => !Stage.Exclamation.active, 1000));
 			Assert.Equal(new Vector3(40f, 0f, 0f), other.transform.position);
 			Frames(40);
 			Assert.True(other.transform.position.z > 0f);

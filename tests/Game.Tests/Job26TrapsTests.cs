@@ -24,7 +24,6 @@ namespace Game.Tests
 
 		void Fire()
 		{
-
 			GameObject fireArea = Zone("FireArea", new Vector3(-30f, 0f, 0f), new Vector3(10f, 4f, 24f));
 			GameObject flame = Child(fireArea, "Flame");
 			flame.transform.position = new Vector3(-30f, 1f, 10f);
@@ -55,19 +54,16 @@ namespace Game.Tests
 
 		void Stone()
 		{
-
 			GameObject stone = Zone("Stone", new Vector3(-20f, 1f, -15f), new Vector3(2f, 2f, 2f));
 			stone.tag = "StoneObject";
 			Rigidbody body = stone.AddComponent<Rigidbody>();
 			body.mass = 0.02f;
 			body.useGravity = false;
-			stone.active = false;
 			StoneMove stoneMove = stone.AddComponent<StoneMove>();
 			stoneMove.startPos = new GameObject("StoneStart").transform;
 			stoneMove.startPos.position = stone.transform.position;
 			stoneMove.dir = new Vector3(1f, 0f, 0f);
 			stoneMove.waitTime = 0.5f;
-			stone.active = true;
 			Zone("StoneEnd", new Vector3(25f, 0f, -15f), new Vector3(2f, 4f, 30f), 11);
 		}
 

@@ -50,8 +50,19 @@ namespace Game.Tests
 			Assert.Equal(1, Count("getDuru"));
 			Assert.False(Mission.IsOpenExitDoor());
 			Pickup(ObjectType.OBJECT_TYPE.KEY, new Vector3(0f, 0f, 16f), false);
-			Walk(new Vector3(0f, 0f, 18f));
-			Frames(40);
+			System.IO.TextWriter console = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			try
+			{
+				Walk(new Vector3(0f, 0f, 18f));
+				Frames(40);
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+			}
+			Assert.Contains("they don't have ScaleEventForItem", log.ToString());
 			Assert.Null(GameObject.Find("KEY"));
 			Assert.Equal(1, Count("getKey"));
 			Assert.True(Mission.IsOpenExitDoor());

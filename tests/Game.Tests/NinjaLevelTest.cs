@@ -39,8 +39,9 @@ namespace Game.Tests
 			data.AddComponent<PlayData>();
 			data.AddComponent<InAppData>();
 			GameObject sound = new GameObject("SoundManager");
-			Child(sound, "Bgm").AddComponent<AudioSource>();
-			sound.transform.Find("Bgm").gameObject.AddComponent<BgmSoundProcess>();
+			GameObject bgm = Child(sound, "Bgm");
+			bgm.AddComponent<AudioSource>();
+			bgm.AddComponent<BgmSoundProcess>();
 			GameObject effect = Child(sound, "Effect");
 			Effects = effect.AddComponent<AudioSource>();
 			effect.AddComponent<EffectSoundProcess>();
@@ -66,12 +67,9 @@ namespace Game.Tests
 			BuildExit(style);
 			BuildPlayer();
 
-			GameObject controller = new GameObject("ControllerManager");
-			controller.active = false;
-			ControllerManager cm = controller.AddComponent<ControllerManager>();
-			cm.attackCamera = attackCam;
-			cm.scrollCamera = scrollCamera;
-			controller.active = true;
+			ControllerManager controller = new GameObject("ControllerManager").AddComponent<ControllerManager>();
+			controller.attackCamera = attackCam;
+			controller.scrollCamera = scrollCamera;
 
 			GameObject caption = new GameObject("MissionText");
 			caption.AddComponent<MissionText>().text = Text(caption, "Caption");
@@ -97,13 +95,11 @@ namespace Game.Tests
 			if (style == MissionInfoProcess.MISSIONSTYLE.GET_ITEM || style == MissionInfoProcess.MISSIONSTYLE.GET_KEY)
 			{
 				GameObject counter = new GameObject("GameUI");
-				counter.active = false;
 				SetGameUIPos ui = counter.AddComponent<SetGameUIPos>();
 				ui.item2dObject = Child(counter, "Item2d");
 				ui.item2dObject.AddComponent<MeshRenderer>();
 				ui.key2dObject = Child(counter, "Key2d");
 				ui.key2dObject.AddComponent<MeshRenderer>();
-				counter.active = true;
 			}
 			Timer = new GameObject("LeftTimeManager").AddComponent<LeftTimeManager>();
 			Timer.countDown = false;
@@ -133,12 +129,10 @@ namespace Game.Tests
 			StartPos = start.transform;
 
 			GameObject target = new GameObject("MoveTargetPosition");
-			target.active = false;
 			MoveTargetPosition mtp = target.AddComponent<MoveTargetPosition>();
 			mtp.moveToTargetObject = Child(target, "Target");
 			mtp.showKnifeObject = Child(target, "Knife");
 			Child(target, "Trail").AddComponent<TrailRenderer>();
-			target.active = true;
 
 			Player = new GameObject("Player");
 			Player.active = false;

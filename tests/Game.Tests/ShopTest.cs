@@ -11,22 +11,16 @@ namespace Game.Tests
 		protected readonly GameServer.Server Server = new GameServer.Server();
 		protected Camera UiCam;
 		protected Camera MeshCam;
-		protected Platform Platform;
 
 		protected ShopTest()
 		{
 			Server.Verbose = false;
 			Server.Notice = string.Empty;
 			ElviTec_Network.ServerPort = Server.Start();
-			TnkManager.curTnkPoint = 0;
-			TnkManager.lastSpendTnkPoint = 0;
-			GameData.m_bCharicRotate = false;
 		}
 
 		public override void Dispose()
 		{
-			if (TapjoyManager.Instance())
-				TapjoyManager.Instance().ResetQueryCheck();
 			ElviTec_Network.Instance().LogOut();
 			Server.Stop();
 			base.Dispose();
@@ -45,9 +39,7 @@ namespace Game.Tests
 		// Builds the scene and the shop, runs Main's start, then enters the shop.
 		protected void EnterShop(ANDROID_MARKET market = ANDROID_MARKET.GOOGLE_GLOBAL, int coins = 0)
 		{
-			GameObject platform = new GameObject("Platform");
-			Platform = platform.AddComponent<Platform>();
-			Platform.androidMarket = market;
+			new GameObject("Platform").AddComponent<Platform>().androidMarket = market;
 			new GameObject("TextDB").AddComponent<TextDB>();
 			GameObject data = new GameObject("GameData");
 			data.AddComponent<BagData>();

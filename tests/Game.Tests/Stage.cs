@@ -28,7 +28,6 @@ namespace Game.Tests
 		// beforeLevel runs once the services have started, as the menus before a level would.
 		public static void Build(Action beforeLevel = null)
 		{
-			typeof(OpenFeintManager).GetField("openFeint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			GameObject services = Make("Services", null);
 			services.AddComponent<Platform>();
 			services.AddComponent<InAppData>();
