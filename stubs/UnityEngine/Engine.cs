@@ -70,6 +70,7 @@ namespace UnityEngine
 			Physics.Reset();
 			GUI.Reset();
 			Resources.Reset();
+			Application.lastOpenedURL = null;
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = "";
 		}

@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel { get { return Engine.IsLoading; } }
-		public static string lastOpenedURL { get; private set; }
+		public static string lastOpenedURL { get; internal set; }
 
 		// The device's writable folder; the host or a test may point it elsewhere.
 		public static string persistentDataPath

@@ -34,9 +34,6 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Engine.Reset();
-			// Levels registered by an earlier test are not this launch's scenes.
-			foreach (string levels in new[] { "s_LevelsByName", "s_LevelsByIndex", "s_LevelNames" })
-				((System.Collections.IDictionary)typeof(Engine).GetField(levels, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			SaveDir = Path.Combine(Path.GetTempPath(), "ninja-tests", Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = SaveDir;
 			Application.systemLanguage = SystemLanguage.English;
