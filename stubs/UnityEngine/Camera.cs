@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: Camera, its projection (perspective and orthographic) and screen/world mapping. No rendering.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -15,7 +14,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float depth;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
-		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		float m_Aspect = -1f;
 
@@ -41,46 +39,11 @@ namespace UnityEngine
 			get { return main; }
 		}
 
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
-				{
-					Camera c = (Camera)o;
-					if (c.enabled)
-					{
-						list.Add(c);
-					}
-				}
-				return list.ToArray();
-			}
-		}
-
 		// Unity 3 alias of farClipPlane.
 		public float far
 		{
 			get { return farClipPlane; }
 			set { farClipPlane = value; }
-		}
-
-		public float near
-		{
-			get { return nearClipPlane; }
-			set { nearClipPlane = value; }
-		}
-
-		public float fov
-		{
-			get { return fieldOfView; }
-			set { fieldOfView = value; }
-		}
-
-		public bool isOrthoGraphic
-		{
-			get { return orthographic; }
-			set { orthographic = value; }
 		}
 
 		// Width over height of the camera's pixel rect, unless set.
@@ -96,11 +59,6 @@ namespace UnityEngine
 				return h > 0f ? pixelWidth / h : 1f;
 			}
 			set { m_Aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_Aspect = -1f;
 		}
 
 		public Rect pixelRect

@@ -8,61 +8,25 @@ namespace UnityEngine
 	{
 		UpperLeft = 0,
 		UpperCenter = 1,
-		UpperRight = 2,
 		MiddleLeft = 3,
-		MiddleCenter = 4,
-		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8
+		MiddleCenter = 4
 	}
 
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
 		public TextAnchor alignment = TextAnchor.UpperLeft;
-		public int fontSize;
 		public float fixedWidth;
 		public float fixedHeight;
-		public bool wordWrap;
 
 		public GUIStyle()
 		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			normal = Copy(other.normal);
-			hover = Copy(other.hover);
-			active = Copy(other.active);
-			alignment = other.alignment;
-			fontSize = other.fontSize;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-			wordWrap = other.wordWrap;
-		}
-
-		static GUIStyleState Copy(GUIStyleState state)
-		{
-			GUIStyleState copy = new GUIStyleState();
-			copy.textColor = state.textColor;
-			copy.background = state.background;
-			return copy;
-		}
-
-		public static GUIStyle none
-		{
-			get { return new GUIStyle(); }
 		}
 	}
 
@@ -87,9 +51,9 @@ namespace UnityEngine
 		}
 	}
 
-	// Draws nothing. Label records what it was given in lastLabels; Button and HorizontalSlider
-	// answer Input (mouse button 0 or "Fire1", Input.mousePosition) in GUI coordinates: top-left
-	// origin, y = Screen.height - mousePosition.y.
+	// Draws nothing. Label records what it was given in lastLabels; HorizontalSlider answers Input
+	// (mouse button 0 or "Fire1", Input.mousePosition) in GUI coordinates: top-left origin,
+	// y = Screen.height - mousePosition.y.
 	public class GUI
 	{
 		public class LabelRecord
@@ -97,11 +61,6 @@ namespace UnityEngine
 			public Rect rect;
 			public string text;
 			public Texture image;
-
-			public override string ToString()
-			{
-				return text;
-			}
 		}
 
 		// The labels drawn, oldest first; kept to the last MaxLabels. The loop may clear it each frame.
@@ -109,10 +68,6 @@ namespace UnityEngine
 		const int MaxLabels = 256;
 
 		static GUISkin s_Skin;
-		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
-		public static int depth;
 		public static bool enabled = true;
 		public static bool changed;
 
@@ -188,62 +143,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text)
 		{
 			Record(position, text, null);
-		}
-
-		public static void Label(Rect position, string text, GUIStyle style)
-		{
-			Record(position, text, null);
-		}
-
-		public static void Label(Rect position, Texture image)
-		{
-			Record(position, null, image);
-		}
-
-		public static void Label(Rect position, Texture image, GUIStyle style)
-		{
-			Record(position, null, image);
-		}
-
-		public static void Box(Rect position, string text)
-		{
-		}
-
-		public static void Box(Rect position, string text, GUIStyle style)
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image)
-		{
-		}
-
-		// True when the mouse was released inside the rect this frame.
-		public static bool Button(Rect position, string text)
-		{
-			return Button(position, text, skin.button);
-		}
-
-		public static bool Button(Rect position, string text, GUIStyle style)
-		{
-			if (!enabled)
-				return false;
-			bool up = Input.GetMouseButtonUp(0) || Input.GetButtonUp("Fire1");
-			if (up && Inside(position, MouseInGui()))
-			{
-				changed = true;
-				return true;
-			}
-			return false;
-		}
-
-		public static bool Button(Rect position, Texture image)
-		{
-			return Button(position, (string)null, skin.button);
-		}
-
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-		{
-			return HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
 		}
 
 		// While a press that began inside the rect is held, the value follows the mouse's x across the

@@ -39,11 +39,6 @@ namespace UnityEngine
 			name = shaderName;
 		}
 
-		public bool isSupported
-		{
-			get { return true; }
-		}
-
 		// Any name gives a shader; the same name gives the same shader.
 		public static Shader Find(string name)
 		{
@@ -85,28 +80,10 @@ namespace UnityEngine
 			CopyPropertiesFromMaterial(source);
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public Texture mainTexture
 		{
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
 		}
 
 		public void SetColor(string propertyName, Color color)
@@ -159,25 +136,6 @@ namespace UnityEngine
 			if (m_Scales.TryGetValue(propertyName, out scale))
 				return scale;
 			return new Vector2(1, 1);
-		}
-
-		public void SetFloat(string propertyName, float value)
-		{
-			m_Floats[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName)
-		{
-			float value;
-			m_Floats.TryGetValue(propertyName, out value);
-			return value;
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return propertyName == "_Color" || propertyName == "_MainTex"
-				|| m_Colors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName)
-				|| m_Floats.ContainsKey(propertyName);
 		}
 
 		// Copies every property; the shader and name stay.
@@ -298,31 +256,6 @@ namespace UnityEngine
 		{
 			get { return enabled && gameObject != null && gameObject.active; }
 		}
-
-		// World bounds of the MeshFilter's mesh, or a point at the position without one.
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter filter = gameObject.GetComponent<MeshFilter>();
-				Mesh mesh = filter != null ? filter.sharedMesh : null;
-				if (mesh == null)
-					return new Bounds(transform.position, Vector3.zero);
-				Bounds local = mesh.bounds;
-				Vector3 min = local.min;
-				Vector3 max = local.max;
-				Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-				Vector3 hi = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 corner = new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z);
-					Vector3 p = transform.TransformPoint(corner);
-					lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
-					hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
-				}
-				return new Bounds((lo + hi) * 0.5f, hi - lo);
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -332,8 +265,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5.0f;
-		public float startWidth = 1.0f;
-		public float endWidth = 1.0f;
 	}
 
 	public class Mesh : Object
@@ -377,27 +308,10 @@ namespace UnityEngine
 			set { m_Vertices = value ?? new Vector3[0]; }
 		}
 
-		public int vertexCount
-		{
-			get { return m_Vertices.Length; }
-		}
-
-		public Vector3[] normals
-		{
-			get { return m_Normals; }
-			set { m_Normals = value ?? new Vector3[0]; }
-		}
-
 		public Vector2[] uv
 		{
 			get { return m_Uv; }
 			set { m_Uv = value ?? new Vector2[0]; }
-		}
-
-		public Vector2[] uv2
-		{
-			get { return m_Uv2; }
-			set { m_Uv2 = value ?? new Vector2[0]; }
 		}
 
 		public Color[] colors
@@ -451,17 +365,6 @@ namespace UnityEngine
 			return m_SubMeshes[submesh];
 		}
 
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_Uv = new Vector2[0];
-			m_Uv2 = new Vector2[0];
-			m_Colors = new Color[0];
-			m_SubMeshes = new List<int[]> { new int[0] };
-			bounds = new Bounds(Vector3.zero, Vector3.zero);
-		}
-
 		public void RecalculateBounds()
 		{
 			if (m_Vertices.Length == 0)
@@ -477,28 +380,6 @@ namespace UnityEngine
 				hi = new Vector3(Math.Max(hi.x, v.x), Math.Max(hi.y, v.y), Math.Max(hi.z, v.z));
 			}
 			bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
-		}
-
-		// Each vertex gets the normalized sum of the face normals around it.
-		public void RecalculateNormals()
-		{
-			Vector3[] sums = new Vector3[m_Vertices.Length];
-			foreach (int[] triangles in m_SubMeshes)
-			{
-				for (int i = 0; i + 2 < triangles.Length; i += 3)
-				{
-					int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-					if (a >= sums.Length || b >= sums.Length || c >= sums.Length)
-						continue;
-					Vector3 n = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-					sums[a] = sums[a] + n;
-					sums[b] = sums[b] + n;
-					sums[c] = sums[c] + n;
-				}
-			}
-			for (int i = 0; i < sums.Length; i++)
-				sums[i] = sums[i].normalized;
-			m_Normals = sums;
 		}
 	}
 
@@ -543,11 +424,6 @@ namespace UnityEngine
 		byte[] m_Bytes;
 		string m_Text;
 
-		public TextAsset()
-			: this("")
-		{
-		}
-
 		public TextAsset(string text)
 		{
 			name = "";
@@ -563,29 +439,14 @@ namespace UnityEngine
 				m_Text = reader.ReadToEnd();
 		}
 
-		public string text
-		{
-			get { return m_Text; }
-		}
-
 		public byte[] bytes
 		{
 			get { return m_Bytes; }
-		}
-
-		public override string ToString()
-		{
-			return m_Text;
 		}
 	}
 
 	public class AudioClip : Object
 	{
-		public AudioClip()
-		{
-			name = "";
-		}
-
 		public AudioClip(string name, float length)
 		{
 			this.name = name;
@@ -599,8 +460,7 @@ namespace UnityEngine
 	public enum AudioRolloffMode
 	{
 		Logarithmic = 0,
-		Linear = 1,
-		Custom = 2
+		Linear = 1
 	}
 
 	// Plays nothing; records what was played in `played` and keeps isPlaying for the clip's length.
@@ -616,8 +476,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float pitch = 1.0f;
 		public bool loop;
-		public bool mute;
-		public float minDistance = 1.0f;
 		public float maxDistance = 500.0f;
 		public float dopplerLevel = 1.0f;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
@@ -672,11 +530,6 @@ namespace UnityEngine
 			m_OneShotEnd = -1.0f;
 		}
 
-		public void Pause()
-		{
-			m_Playing = false;
-		}
-
 		public void PlayOneShot(AudioClip clip)
 		{
 			PlayOneShot(clip, 1.0f);
@@ -691,40 +544,17 @@ namespace UnityEngine
 		}
 	}
 
-	// Legacy particles: counts what was emitted; no simulation.
+	// Legacy particles: no simulation.
 	public class ParticleEmitter : Component
 	{
-		int m_Count;
-
 		public bool enabled = true;
 		public bool emit = true;
-		public float minEmission = 50.0f;
-		public float maxEmission = 50.0f;
-		public float minEnergy = 1.0f;
 		public float maxEnergy = 1.0f;
 		public Vector3 worldVelocity = Vector3.zero;
 		public Vector3 localVelocity = Vector3.zero;
 
-		public int particleCount
-		{
-			get { return m_Count; }
-		}
-
-		// Emits the mean of minEmission and maxEmission.
-		public void Emit()
-		{
-			Emit((int)Math.Round((minEmission + maxEmission) * 0.5f));
-		}
-
-		public void Emit(int count)
-		{
-			if (count > 0)
-				m_Count += count;
-		}
-
 		public void ClearParticles()
 		{
-			m_Count = 0;
 		}
 	}
 
@@ -740,8 +570,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -762,7 +590,6 @@ namespace UnityEngine
 
 		// Seconds; a test may set it.
 		public float length { get; set; } = 1.0f;
-		public float frameRate = 30.0f;
 		public WrapMode wrapMode;
 	}
 
@@ -863,12 +690,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0 ? time / length : 0; }
-			set { time = value * length; }
-		}
-
 		public float speed
 		{
 			get { return m_Speed; }
@@ -904,7 +725,6 @@ namespace UnityEngine
 		List<AnimationState> m_States = new List<AnimationState>();
 
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		void Own()
@@ -979,29 +799,6 @@ namespace UnityEngine
 			state.wrapMode = clip.wrapMode;
 		}
 
-		public int GetClipCount()
-		{
-			Own();
-			return m_States.Count;
-		}
-
-		public bool Play()
-		{
-			return Play(PlayMode.StopSameLayer);
-		}
-
-		public bool Play(PlayMode mode)
-		{
-			if (clip == null)
-				return false;
-			return Play(clip.name, mode);
-		}
-
-		public bool Play(string animation)
-		{
-			return Play(animation, PlayMode.StopSameLayer);
-		}
-
 		// Stops the others; a state that is already playing goes on without rewinding.
 		public bool Play(string animation, PlayMode mode)
 		{
@@ -1021,11 +818,6 @@ namespace UnityEngine
 			CrossFade(animation, 0.3f, PlayMode.StopSameLayer);
 		}
 
-		public void CrossFade(string animation, float fadeLength)
-		{
-			CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
-		}
-
 		public void CrossFade(string animation, float fadeLength, PlayMode mode)
 		{
 			Play(animation, mode);
@@ -1036,20 +828,6 @@ namespace UnityEngine
 			Own();
 			foreach (AnimationState state in m_States)
 				state.Stop();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = Find(name);
-			if (state != null)
-				state.Stop();
-		}
-
-		public void Rewind()
-		{
-			Own();
-			foreach (AnimationState state in m_States)
-				state.time = 0;
 		}
 
 		public void Rewind(string name)

@@ -17,18 +17,12 @@ namespace UnityEngine
 	public enum CollisionFlags
 	{
 		None = 0,
-		Sides = 1,
-		Above = 2,
-		Below = 4,
-		CollidedSides = 1,
-		CollidedAbove = 2,
-		CollidedBelow = 4
+		Below = 4
 	}
 
 	public struct RaycastHit
 	{
 		Vector3 m_Point;
-		Vector3 m_Normal;
 		float m_Distance;
 		Collider m_Collider;
 
@@ -36,12 +30,6 @@ namespace UnityEngine
 		{
 			get { return m_Point; }
 			set { m_Point = value; }
-		}
-
-		public Vector3 normal
-		{
-			get { return m_Normal; }
-			set { m_Normal = value; }
 		}
 
 		public float distance
@@ -54,11 +42,6 @@ namespace UnityEngine
 		{
 			get { return m_Collider; }
 			internal set { m_Collider = value; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
 		}
 
 		// Unity: the transform of the rigidbody that was hit, else of the collider.
@@ -75,11 +58,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal RaycastHit(Collider c, Vector3 p, Vector3 n, float d)
+		internal RaycastHit(Collider c, Vector3 p, float d)
 		{
 			m_Collider = c;
 			m_Point = p;
-			m_Normal = n;
 			m_Distance = d;
 		}
 	}
@@ -114,17 +96,6 @@ namespace UnityEngine
 			}
 		}
 
-		// World-space axis-aligned bounds.
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 min, max;
-				GetWorldBounds(out min, out max);
-				return new Bounds((min + max) * 0.5f, max - min);
-			}
-		}
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
@@ -145,15 +116,8 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			hitInfo = new RaycastHit(this, ray.origin + dir * t, normal, t);
+			hitInfo = new RaycastHit(this, ray.origin + dir * t, t);
 			return true;
-		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			Vector3 min, max;
-			GetWorldBounds(out min, out max);
-			return new Vector3(Math.Clamp(position.x, min.x, max.x), Math.Clamp(position.y, min.y, max.y), Math.Clamp(position.z, min.z, max.z));
 		}
 
 		internal bool IsLive()
@@ -334,8 +298,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
-		public bool smoothSphereCollisions;
 
 		Mesh GetMesh()
 		{
@@ -375,28 +337,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2.0f;
 		public Vector3 center = Vector3.zero;
-		public float slopeLimit = 45f;
-		public float stepOffset = 0.3f;
 		public float skinWidth = 0.08f;
-		public bool detectCollisions = true;
-		bool m_Grounded;
-		CollisionFlags m_Flags;
-		Vector3 m_Velocity;
-
-		public bool isGrounded
-		{
-			get { return m_Grounded; }
-		}
-
-		public CollisionFlags collisionFlags
-		{
-			get { return m_Flags; }
-		}
-
-		public Vector3 velocity
-		{
-			get { return m_Velocity; }
-		}
 
 		// Moves the transform by motion (no blocking); flags Below when ground lies just under the controller.
 		public CollisionFlags Move(Vector3 motion)
@@ -407,18 +348,7 @@ namespace UnityEngine
 			}
 			Transform t = transform;
 			t.position = t.position + motion;
-			float dt = Time.deltaTime;
-			m_Velocity = dt > 0 ? motion / dt : Vector3.zero;
-			m_Flags = CheckGround() ? CollisionFlags.Below : CollisionFlags.None;
-			m_Grounded = m_Flags == CollisionFlags.Below;
-			return m_Flags;
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			speed.y = 0;
-			Move(speed * Time.deltaTime);
-			return m_Grounded;
+			return CheckGround() ? CollisionFlags.Below : CollisionFlags.None;
 		}
 
 		bool CheckGround()
@@ -487,43 +417,15 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public bool detectCollisions = true;
 		public float drag;
 		public float angularDrag = 0.05f;
 		public float mass = 1.0f;
 		Vector3 m_Force = Vector3.zero;
 		Vector3 m_Torque = Vector3.zero;
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
-
-		public void MoveRotation(Quaternion rot)
-		{
-			transform.rotation = rot;
-		}
-
 		public void AddForce(Vector3 force)
 		{
 			AddForce(force, ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
 		}
 
 		// Force and Acceleration act over the next fixed step; Impulse and VelocityChange at once.
@@ -548,27 +450,6 @@ namespace UnityEngine
 					velocity += force;
 					break;
 			}
-		}
-
-		public void AddTorque(Vector3 torque)
-		{
-			if (!isKinematic)
-			{
-				m_Torque += torque;
-			}
-		}
-
-		public bool IsSleeping()
-		{
-			return false;
-		}
-
-		public void Sleep()
-		{
-		}
-
-		public void WakeUp()
-		{
 		}
 
 		float SafeMass()
@@ -617,10 +498,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-		public const int kIgnoreRaycastLayer = IgnoreRaycastLayer;
-		public const int kDefaultRaycastLayers = DefaultRaycastLayers;
-		public const int kAllLayers = AllLayers;
 
 		static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
 		static List<TriggerPair> s_Pairs = new List<TriggerPair>();
@@ -635,82 +512,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(ray.origin, ray.direction, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(origin, direction, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(origin, direction, out hit, distance, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{
-			Vector3 d = end - start;
-			return Cast(start, d, out hitInfo, d.magnitude, layerMask);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(ray.origin, ray.direction, distance, layerMask);
-		}
-
-		// All hits, nearest first.
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Collider c in Candidates(layerMask))
-			{
-				RaycastHit hit;
-				if (c.Raycast(new Ray(origin, direction), out hit, distance))
-				{
-					hits.Add(hit);
-				}
-			}
-			hits.Sort((x, y) => x.distance.CompareTo(y.distance));
-			return hits.ToArray();
-		}
-
-		// Colliders whose shape reaches within radius of position (world bounds for box shapes).
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-		{
-			List<Collider> result = new List<Collider>();
-			foreach (Collider c in Candidates(layerMask))
-			{
-				if (PhysicsMath.DistanceToCollider(c, position) <= radius)
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			foreach (Collider c in Candidates(layerMask))
-			{
-				if (PhysicsMath.DistanceToCollider(c, position) <= radius)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static List<Collider> Candidates(int layerMask)
@@ -931,12 +732,12 @@ namespace UnityEngine
 
 		static float Dot(Vector3 a, Vector3 b)
 		{
-			return a.x * b.x + a.y * b.y + a.z * b.z;
+			return Vector3.Dot(a, b);
 		}
 
 		static Vector3 Cross(Vector3 a, Vector3 b)
 		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+			return Vector3.Cross(a, b);
 		}
 
 		static Vector3 Normalized(Vector3 v)
@@ -1211,17 +1012,6 @@ namespace UnityEngine
 			Vector3 h = new Vector3(Math.Abs(size.x), Math.Abs(size.y), Math.Abs(size.z)) * 0.5f;
 			l = new Vector3(Math.Clamp(l.x, -h.x, h.x), Math.Clamp(l.y, -h.y, h.y), Math.Clamp(l.z, -h.z, h.z));
 			return tr.TransformPoint(center + l);
-		}
-
-		public static float DistanceToCollider(Collider c, Vector3 p)
-		{
-			Vector3 a, b;
-			float r;
-			if (c.GetWorldCapsule(out a, out b, out r))
-			{
-				return Math.Max((p - ClosestOnSegment(a, b, p)).magnitude - r, 0f);
-			}
-			return (p - ClosestOnBox(c, p)).magnitude;
 		}
 
 		// Sphere-like pairs exactly; sphere-like against a box by alternating closest points;
