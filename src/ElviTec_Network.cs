@@ -290,7 +290,7 @@ public class ElviTec_Network
 	public static string	ServerAddress	= System.Net.IPAddress.Loopback.ToString();
 	public static int		ServerPort		= 15000;
 	
-	private const string	GAME_ID				= "ShinobiZin";
+	private const string	GAME_ID				= "ninja";
 	private const int		TIMEOUT_MS			= 3000;
 	private const int		MAX_FRAME			= 64 * 1024;
 	private const int		MIN_FRAME_BUFFER	= 800;		// at least what any reply packet's SetData reads

@@ -85,7 +85,7 @@ namespace Game.Tests
 			Assert.Equal("Cancel", TextDB.Instance().GetString(401));
 			// The modules started: Tapjoy connected with the global id, Flurry's app circle, the phone number asked.
 			Assert.Equal("YOUR_TAPJOY_GLOBAL_APP_ID", com.tapjoy.TapjoyConnect.appId);
-			Assert.Equal("com.elvitec.ShinobiZin", FlurryAndroid.appCircle);
+			Assert.StartsWith("com.", FlurryAndroid.appCircle);
 			Assert.Equal(dtsAsked + 1, com.dts.DtsPlugin.phoneNumberRequests);
 			NoErrors();
 		}

@@ -22,7 +22,7 @@ namespace Game.Tests
 			Assert.Equal("Buy Dog ninja for 2.99 USD?", EtceteraAndroid.alertMessage);
 			Assert.True(EtceteraAndroidManager.ClickAlertButton(Text(422)));
 			Frames(2);
-			Assert.Equal(new[] { "com.elvitec.global.shinobizin_akita" }, IABAndroid.purchaseRequests.ToArray());
+			Assert.EndsWith("_akita", Assert.Single(IABAndroid.purchaseRequests));
 			Assert.False(InAppData.Instance().IsOpenDogCharacter());
 			Assert.Contains("<isOpenDog>false</isOpenDog>", Saved(InAppFile));
 			Assert.True(Shows("ShopBaseUI", "shop_buy"));

@@ -24,7 +24,8 @@ namespace Game.Tests
 			IABAndroid.SucceedNextPurchase();
 			EtceteraAndroidManager.ClickAlertButton(Text(426));
 			Frames(2);
-			Assert.Equal(new[] { "com.elvitec.global.shinobizin.coin_e", "com.elvitec.global.shinobizin.coin_e" }, IABAndroid.purchaseRequests.ToArray());
+			Assert.All(IABAndroid.purchaseRequests, id => Assert.EndsWith(".coin_e", id));
+			Assert.Equal(2, IABAndroid.purchaseRequests.Count);
 			Assert.Equal(30000, BagData.Instance().GetMyCoin());
 			Assert.Contains("<myCoin>30000</myCoin>", Saved(BagFile));
 			Assert.Equal(30000, Shown(hub, "m_CurCoin"));

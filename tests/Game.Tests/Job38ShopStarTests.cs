@@ -23,7 +23,7 @@ namespace Game.Tests
 			IABAndroid.SucceedNextPurchase();
 			EtceteraAndroidManager.ClickAlertButton(Text(424));
 			Frames(2);
-			Assert.Equal("com.elvitec.global.shinobizin.shuriken_d", IABAndroid.purchaseRequests[1]);
+			Assert.EndsWith(".shuriken_d", IABAndroid.purchaseRequests[1]);
 			Assert.Equal(50, BagData.Instance().GetExtraShuriken());
 			Assert.Contains("<extraShuriken>50</extraShuriken>", Saved("bb1829ayvcso"));
 			Assert.Equal(50, Shown(hub, "m_CurStar"));

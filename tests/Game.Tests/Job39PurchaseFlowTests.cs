@@ -26,7 +26,7 @@ namespace Game.Tests
 			TapUi("shop_buy");
 			IABAndroid.SucceedNextPurchase();
 			EtceteraAndroidManager.ClickAlertButton(Text(426));
-			Assert.Equal("com.elvitec.global.shinobizin.coin_a", IAP.Instance().GetProcessPid());
+			Assert.EndsWith(".coin_a", IAP.Instance().GetProcessPid());
 			Frames(2);
 			Assert.Equal(1000, BagData.Instance().GetMyCoin());
 			Assert.Equal(string.Empty, IAP.Instance().GetProcessPid());

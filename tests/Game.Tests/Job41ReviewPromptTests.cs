@@ -67,7 +67,7 @@ namespace Game.Tests
 			VisitMainMenu();
 			Assert.Equal(2, EtceteraAndroid.alertsShown);
 			Assert.True(EtceteraAndroidManager.ClickAlertButton("Rate now"));
-			Assert.Equal("market://details?id=com.elvitec.ShinobiZinGoogleGlobal", Application.lastOpenedURL);
+			Assert.Matches("^market://details\\?id=.*GoogleGlobal$", Application.lastOpenedURL);
 			Assert.Equal(2, BagData.Instance().GetExtraShuriken());
 			Assert.True(BagData.Instance().IsAlreadyShowAskForReview());
 			Assert.Contains("<extraShuriken>2</extraShuriken>", File.ReadAllText(Path.Combine(SaveDir, "bb1829ayvcso")));

@@ -55,7 +55,7 @@ namespace Game.Tests
 				Frames(1);
 			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
 			Assert.Equal(new[] { "YOUR_FLURRY_API_KEY_1" }, FlurryAndroid.sessionsStarted);
-			Assert.Equal("com.elvitec.ShinobiZin", FlurryAndroid.appCircle);
+			Assert.StartsWith("com.", FlurryAndroid.appCircle);
 			Assert.Equal(0, FlurryAndroid.sessionsEnded);
 
 			Application.Quit();

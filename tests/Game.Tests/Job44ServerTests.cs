@@ -78,7 +78,7 @@ namespace Game.Tests
 		[Fact]
 		public void GiftBoxFromTheNoticeGrantsEachGiftIntoTheBag()
 		{
-			Server.AddGift(1, 500, "500 coins from Elvitec");
+			Server.AddGift(1, 500, "500 coins for you");
 			Server.AddGift(2, 3, "3 shuriken for you");
 			Server.Notice = "Gifts are waiting!";
 			EnterShop();
@@ -90,7 +90,7 @@ namespace Game.Tests
 			Assert.True(EtceteraAndroidManager.ClickAlertButton(Text(615)));
 			Assert.Equal(500, BagData.Instance().GetMyCoin());
 			Assert.Contains("<myCoin>500</myCoin>", Saved(BagFile));
-			Assert.Equal("500 coins from Elvitec", EtceteraAndroid.alertMessage);
+			Assert.Equal("500 coins for you", EtceteraAndroid.alertMessage);
 			Assert.Equal(new[] { Text(615), Text(611) }, EtceteraAndroid.alertButtons);
 			Assert.True(EtceteraAndroidManager.ClickAlertButton(Text(615)));
 			Assert.Equal(3, BagData.Instance().GetExtraShuriken());
