@@ -40,18 +40,10 @@ public static class SaveLoadHelper
 		}
 	}
 	
-	/// <summary>
-	/// Writes a temporary file first and then moves it over the old one, so an interrupted save
-	/// leaves the previous file whole.
-	/// </summary>
 	public static void CreateXML(string fileName, ref string data)
 	{
 		string path = GetPath(fileName);
-		string tempPath = path + ".tmp";
-		
-		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(tempPath, data, s_Encoding);
-		File.Move(tempPath, path, true);
+		File.WriteAllText(path, data, s_Encoding);
 		
 		Debug.Log("SaveLoadHelper save : " + path);
 	}
