@@ -128,6 +128,10 @@ namespace UnityEngine
 		// Ray (unit dir) against the shape; false when the origin is inside (Unity does not hit from inside).
 		internal virtual bool RaycastShape(Vector3 origin, Vector3 dir, out float t, out Vector3 normal)
 		{
+			Vector3 a, b;
+			float r;
+			if (GetWorldCapsule(out a, out b, out r))
+				return PhysicsMath.RaycastCapsule(a, b, r, origin, dir, out t, out normal);
 			Vector3 center, size;
 			GetLocalBox(out center, out size);
 			return PhysicsMath.RaycastBox(transform, center, size, origin, dir, out t, out normal);
@@ -135,12 +139,19 @@ namespace UnityEngine
 
 		internal virtual void GetWorldBounds(out Vector3 min, out Vector3 max)
 		{
+			Vector3 a, b;
+			float r;
+			if (GetWorldCapsule(out a, out b, out r))
+			{
+				PhysicsMath.CapsuleBounds(this, out min, out max);
+				return;
+			}
 			Vector3 center, size;
 			GetLocalBox(out center, out size);
 			PhysicsMath.BoxWorldBounds(transform, center, size, out min, out max);
 		}
 
-		// Box shapes (box, mesh) give their local box; other shapes return false.
+		// Box shapes (box, mesh) give their local box.
 		internal virtual bool GetLocalBox(out Vector3 center, out Vector3 size)
 		{
 			center = Vector3.zero;
@@ -207,32 +218,12 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
-		{
-			c = Vector3.zero;
-			s = Vector3.zero;
-			return false;
-		}
-
 		internal override bool GetWorldCapsule(out Vector3 a, out Vector3 b, out float r)
 		{
 			Transform t = transform;
 			a = b = t.TransformPoint(center);
 			r = radius * PhysicsMath.MaxAbs(t.lossyScale);
 			return true;
-		}
-
-		internal override bool RaycastShape(Vector3 origin, Vector3 dir, out float t, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			GetWorldCapsule(out a, out b, out r);
-			return PhysicsMath.RaycastCapsule(a, b, r, origin, dir, out t, out normal);
-		}
-
-		internal override void GetWorldBounds(out Vector3 min, out Vector3 max)
-		{
-			PhysicsMath.CapsuleBounds(this, out min, out max);
 		}
 	}
 
@@ -256,13 +247,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
-		{
-			c = Vector3.zero;
-			s = Vector3.zero;
-			return false;
-		}
-
 		internal override bool GetWorldCapsule(out Vector3 a, out Vector3 b, out float r)
 		{
 			Transform t = transform;
@@ -277,19 +261,6 @@ namespace UnityEngine
 			a = c - up * half;
 			b = c + up * half;
 			return true;
-		}
-
-		internal override bool RaycastShape(Vector3 origin, Vector3 dir, out float t, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			GetWorldCapsule(out a, out b, out r);
-			return PhysicsMath.RaycastCapsule(a, b, r, origin, dir, out t, out normal);
-		}
-
-		internal override void GetWorldBounds(out Vector3 min, out Vector3 max)
-		{
-			PhysicsMath.CapsuleBounds(this, out min, out max);
 		}
 	}
 
@@ -376,13 +347,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
-		{
-			c = Vector3.zero;
-			s = Vector3.zero;
-			return false;
-		}
-
 		// Always upright, as in Unity.
 		internal override bool GetWorldCapsule(out Vector3 a, out Vector3 b, out float r)
 		{
@@ -394,19 +358,6 @@ namespace UnityEngine
 			a = c - Vector3.up * half;
 			b = c + Vector3.up * half;
 			return true;
-		}
-
-		internal override bool RaycastShape(Vector3 origin, Vector3 dir, out float t, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			GetWorldCapsule(out a, out b, out r);
-			return PhysicsMath.RaycastCapsule(a, b, r, origin, dir, out t, out normal);
-		}
-
-		internal override void GetWorldBounds(out Vector3 min, out Vector3 max)
-		{
-			PhysicsMath.CapsuleBounds(this, out min, out max);
 		}
 	}
 
