@@ -1,6 +1,7 @@
 // The start: does the Unity player's part and no more. It registers level "Main" (index 1), whose
-// root object MainLoop carries Main and ButtonUIPickAniMgr, builds scene 0's object with SplashScene,
-// and runs the player loop until Application.Quit or the given number of frames.
+// root object MainLoop carries Main and ButtonUIPickAniMgr, builds scene 0's object with the expiry
+// check LimitForExecute (first, so its Awake runs first) and SplashScene, and runs the player loop
+// until Application.Quit or the given number of frames.
 using System;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 		Engine.RegisterLevel("Main", 1, BuildMain);
 		GameObject splash = new GameObject("SplashScene");
+		splash.AddComponent<LimitForExecute>();
 		splash.AddComponent<SplashScene>();
 		int ran = Engine.Run(frames);
 		Debug.Log("Player: ran " + ran + " frames" + (Engine.QuitRequested ? ", quit" : ""));
