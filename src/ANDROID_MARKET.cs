@@ -2,13 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// The Android store the build is made for (Platform.androidMarket). Google Play Korea is one
-/// market, GOOGLE_KOREAN: currency, product ids and the review link all test that name.
+/// market, GOOGLE_KOREAN: currency, product ids, the review link and the shop's alerts all test
+/// that name.
 /// </summary>
 public enum ANDROID_MARKET
 {
 	GOOGLE_GLOBAL,
 	GOOGLE_KOREAN,
-	GOOGLE,
 	BASE,
 	TSTORE,
 	TSTOREDLXTRANS,

@@ -24,17 +24,34 @@ public class IAP : MonoBehaviour {
 	void Awake()
 	{
 		IABAndroidManager.purchaseSucceededEvent += PurchaseSucceeded;
+		IABAndroidManager.purchaseFailedEvent += PurchaseFailed;
 	}
 	
 	void OnDestroy()
 	{
 		IABAndroidManager.purchaseSucceededEvent -= PurchaseSucceeded;
+		IABAndroidManager.purchaseFailedEvent -= PurchaseFailed;
 	}
 	
 	// Both billing bridges (Google and T store) report a paid purchase here.
 	void PurchaseSucceeded(string contentsId)
 	{
 		PurchaseProcess(contentsId, 1);
+	}
+	
+	// An unpaid or cancelled purchase: the server hears of the failure, and nothing is credited.
+	void PurchaseFailed(string contentsId)
+	{
+		int purchaseItem = GetPurchaseItem(contentsId);
+		
+		if( IsForeverItem(contentsId) )
+			ElviTec_Network.Instance().SendPurchasePacket(3,purchaseItem,false,string.Empty); 
+		else
+			ElviTec_Network.Instance().SendPurchasePacket(2,purchaseItem,false,string.Empty); 
+		
+		Debug.Log ("PurchaseFailed : " + contentsId);
+		ResetForeverItem();
+		processPid=string.Empty;
 	}
 	
 	void Start()

@@ -322,7 +322,7 @@ public class ShopStateCharacter : StateBase {
 				string btnCancel = TextDB.Instance().GetString(401);
 				// Google markets use the Etcetera alert. Other Android markets use the Java plugin
 				// dialog, which also takes a title.
-				if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL)
+				if(Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL)
 				{				
 					EtceteraAndroid.showAlert( string.Empty, msgContent, buttonLabels, btnCancel);
 				}

@@ -140,7 +140,7 @@ public class ShopStateCoin : StateBase {
 			
 			string buttonLabels = TextDB.Instance().GetString(426);
 			string btnCancel = TextDB.Instance().GetString(401);
-			if( Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE)
+			if( Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL || Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN)
 			{				
 				EtceteraAndroid.showAlert( string.Empty, msgContent, buttonLabels, btnCancel);
 			}

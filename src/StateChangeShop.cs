@@ -357,7 +357,7 @@ public class ShopStateStar : StateBase
 			string cancel = TextDB.Instance().GetString(0401);	// cancel
 			// On Google markets the Prime31 alert is used; on other Android markets a Java plugin
 			// shows the alert with an extra help line.
-			if ( (Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE) || (Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL) )
+			if ( (Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_KOREAN) || (Platform.Instance().GetMarket() == ANDROID_MARKET.GOOGLE_GLOBAL) )
 			{					
 				EtceteraAndroid.showAlert(string.Empty, purchaseMessage, help, cancel);
 			}				

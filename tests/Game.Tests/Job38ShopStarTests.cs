@@ -8,13 +8,15 @@ namespace Game.Tests
 		[Fact]
 		public void ShurikenSetNeedsPaidBillingAndCountsTowardChapterGates()
 		{
-			EnterShop();
+			// Google Play Korea: dollar prices in the Etcetera alert (no Java dialog note).
+			EnterShop(ANDROID_MARKET.GOOGLE_KOREAN);
 			TapUi("shop_trap_icon");
 			StateChangeShop hub = (StateChangeShop)States.CurrentState;
 			ShopStateStar stars = Page<ShopStateStar>(ShopStateHandler.SHOPSTATE.SHOP_STATE_STAR);
 			Assert.Equal(50, Shown(stars, "m_StarNumTex"));
 			TapUi("shop_buy");
 			Assert.Equal("Buy 50 shuriken for 9.99 USD?", EtceteraAndroid.alertMessage);
+			Assert.Null(EtceteraAndroid.alertNote);
 			EtceteraAndroidManager.ClickAlertButton(Text(424));
 			Frames(2);
 			Assert.Equal(0, PlayData.Instance().GetAllStarCnt());
@@ -23,7 +25,7 @@ namespace Game.Tests
 			IABAndroid.SucceedNextPurchase();
 			EtceteraAndroidManager.ClickAlertButton(Text(424));
 			Frames(2);
-			Assert.EndsWith(".shuriken_d", IABAndroid.purchaseRequests[1]);
+			Assert.EndsWith(".shuriken.d", IABAndroid.purchaseRequests[1]);
 			Assert.Equal(50, BagData.Instance().GetExtraShuriken());
 			Assert.Contains("<extraShuriken>50</extraShuriken>", Saved("bb1829ayvcso"));
 			Assert.Equal(50, Shown(hub, "m_CurStar"));

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,7 @@ namespace Game.Tests
 	public class Job39PurchaseFlowTests : ShopTest
 	{
 		[Fact]
-		public void PaidPackIsHandedToIapAndReportedToTheServer()
+		public void PaidPackIsHandedToIapAndReportedToTheServerAnUnpaidOneOnlyReportsTheFailure()
 		{
 			Server.AllowCharge(1);
 			EnterShop();
@@ -23,6 +24,16 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Empty(IABAndroid.purchaseRequests);
 
+			// Unpaid: the failure is reported (type 2, index 1), nothing is credited.
+			TapUi("shop_buy");
+			EtceteraAndroidManager.ClickAlertButton(Text(426));
+			Frames(2);
+			Assert.True(SpinWait.SpinUntil(() => Server.Charges.Length == 1, 2000));
+			Server.ChargeRecord failed = Server.Charges[0];
+			Assert.Equal(new[] { Server.PTC_CHARGE_FAIL_ASK, 2, 1 }, new[] { failed.Code, failed.Type, failed.Index });
+			Assert.Equal(0, BagData.Instance().GetMyCoin());
+			Assert.Equal(string.Empty, IAP.Instance().GetProcessPid());
+
 			TapUi("shop_buy");
 			IABAndroid.SucceedNextPurchase();
 			EtceteraAndroidManager.ClickAlertButton(Text(426));
@@ -31,7 +42,7 @@ namespace Game.Tests
 			Assert.Equal(1000, BagData.Instance().GetMyCoin());
 			Assert.Equal(string.Empty, IAP.Instance().GetProcessPid());
 			// Pre-charge then charge, both accepted: type 2 (coins), index 1 (the 1000 pack), Google Global.
-			Server.ChargeRecord[] charges = Server.Charges;
+			Server.ChargeRecord[] charges = Server.Charges.Skip(1).ToArray();
 			Assert.Equal(new[] { Server.PTC_PRE_CHARGE_ASK, Server.PTC_CHARGE_ASK }, charges.Select(c => c.Code).ToArray());
 			Assert.All(charges, c =>
 			{
