@@ -122,6 +122,8 @@ public class CharacterManager : MonoBehaviour
 
 	private GameObject itemParticle;	
 	
+	private ParentItem useItem = null;
+	
 	private static CharacterManager s_Instance = null;	// Singleton
 
 	/// <summary>
@@ -231,6 +233,17 @@ public class CharacterManager : MonoBehaviour
 		// The state machine runs in FixedUpdate; every NinjaState needs an entry in
 		// ninjaStateAction or this lookup throws.
 		ninjaStateAction[state]();
+		
+		// The item's time runs here, not in a coroutine, since a catch or a hit stops them all.
+		if(useItem != null)
+		{
+			useItem.SetTime(useItem.GetTime() - Time.deltaTime);
+			if(useItem.GetTime() <= 0.0f)
+			{
+				useItem.EndUseItem();
+				useItem = null;
+			}
+		}
 		
 		// Pitch and roll are cleared every tick so collisions and LookAt calls only ever leave a
 		// yaw rotation.
@@ -1468,6 +1481,26 @@ public class CharacterManager : MonoBehaviour
 		
 		PlayAllEnemys();
 		PlayAllStones();
+		
+		UseShopItem();
+	}
+	
+	// The item bought in the shop is spent at the stage start and lasts the seconds of its shop name.
+	private void UseShopItem()
+	{
+		if(!BagData.Instance().HaveUseableItem())
+			return;
+		
+		ParentItem[] items = { new Invincible(), new Invincible(), new IronBody(), new IronBody(), new FastShoes(), new FastShoes(), new Mantle(), new Mantle() };
+		float[] itemTimes = { 10.0f, 5.0f, 10.0f, 5.0f, 12.0f, 7.0f, 10.0f, 5.0f };
+		
+		int itemIdx = BagData.Instance().GetUseableItem();
+		BagData.Instance().UsedItem();
+		BagData.Instance().SaveBagData();
+		
+		useItem = items[itemIdx];
+		useItem.SetTime(itemTimes[itemIdx]);
+		useItem.StartUseItem();
 	}
 	
 	public bool IsSelectedCharacter()

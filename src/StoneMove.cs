@@ -64,7 +64,10 @@ public class StoneMove : MonoBehaviour
 
             // 스틸 바디 상태일 땐 돌만 사라짐
             if (CharacterManager.Instance().IsIronBody() == true)
+            {
+                isAutoInit = true;
                 StartCoroutine(AutoToInit());
+            }
         }
         else if (other.gameObject.layer == 11)
         {

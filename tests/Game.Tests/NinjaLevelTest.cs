@@ -143,6 +143,9 @@ namespace Game.Tests
 			GameObject ninja = Child(Player, "Ninja");
 			ninja.AddComponent<Animation>();
 			ninja.AddComponent<NinjaAnimation>();
+			GameObject body = Child(ninja, "Body");
+			body.AddComponent<MeshRenderer>();
+			body.AddComponent<ChangePlayerShader>();
 			GameObject ring = Child(Player, "SelectedCharacter");
 			ring.AddComponent<MeshRenderer>().enabled = false;
 			ring.AddComponent<SelectedCharacter>();

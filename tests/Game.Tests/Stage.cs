@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Game.Tests
 {
 	// A play level as a scene would hold it, for the in-game jobs: the services a level finds
-	// (sound, save data, OpenFeint, platform), the main camera with FollowCharacter and its
+	// (sound, save data and bag, OpenFeint, platform), the main camera with FollowCharacter and its
 	// AttackCamera child, the scroll and mark cameras, the ground with MapManager, the player
 	// (CharacterManager, its marks, the three heroes under PlayerChange, the attack zone), the
 	// touch routing (ControllerManager, UIProcessManager), the stage intro (StartCamera,
@@ -30,6 +30,7 @@ namespace Game.Tests
 		{
 			GameObject services = Make("Services", null);
 			services.AddComponent<Platform>();
+			services.AddComponent<BagData>();
 			services.AddComponent<InAppData>();
 			services.AddComponent<PlayData>();
 			services.AddComponent<OpenFeintManager>();
