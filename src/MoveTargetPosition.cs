@@ -90,6 +90,7 @@ public class MoveTargetPosition : MonoBehaviour {
 	}
 	
 	void onCompleteScaleToWide(){
+		moveToTargetObject.transform.localScale = new Vector3(0,0,0);
 	}
 	
 	public void HideKnifeObject(){

@@ -31,6 +31,9 @@ public class StateMainMenu : StateBase
         else
         {
             ShowCurStateUi(true);
+            // The hero left the screen on Play; it comes back, as the character now equipped.
+            if (MoveForPlayer.GetInstance())
+                MoveForPlayer.GetInstance().ResetGameStart();
         }
 
         GameData.m_LoadingNextState = GameStateHandler.GAMESTATE.GAME_STATE_PLAYING;

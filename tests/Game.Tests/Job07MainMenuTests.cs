@@ -69,6 +69,7 @@ namespace Game.Tests
 				Node("Stage" + i, level, 5000, 100 * i);
 			level.AddComponent<MissionAchieveRank>();
 			GameObject control = Node("ControlChapter", null, 3000, 0);
+			UiButton("button_back", control, -400, 260).active = false;
 			Node("Chapter_pre_button", control, 3000, 0);
 			Node("Chapter_next_button", control, 3000, 0);
 			GameObject chapters = Node("TotalChapter", null, 3000, 0);
@@ -164,6 +165,19 @@ namespace Game.Tests
 			Assert.False(GameObject.Find("BlackBar"));
 			Frames(150);
 			Assert.Equal(7f, hero.transform.position.x, 2);
+
+			// Back from chapter select the hero slides in again, as the one equipped meanwhile.
+			new GameObject("OpenFeintManager").AddComponent<OpenFeintManager>();
+			Frames(1);
+			OpenFeintManager.Instance().OpenFeintInit();
+			InAppData.Instance().OpenDogCharacter(true);
+			InAppData.Instance().ChooseDogCharacter();
+			TapUi(ui, "button_back");
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, States.CurrentStateIndex);
+			Frames(150);
+			Assert.Equal(0f, hero.transform.position.x, 2);
+			Assert.True(hero.transform.Find("DogNinja").gameObject.active);
+			Assert.False(GameObject.Find("NinjaZin"));
 			NoErrors();
 		}
 

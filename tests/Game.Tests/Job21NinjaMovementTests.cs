@@ -68,6 +68,8 @@ namespace Game.Tests
 			Assert.False(Stage.Ninja.IsPlayerWalk());
 			Assert.Equal(Stage.Start, Stage.Player.transform.position);
 			Assert.False(Stage.Ninja.HaveMovePosition());
+			// No walk, so the target marker hides again.
+			Assert.Equal(Vector3.zero, Stage.Marker.transform.localScale);
 
 			Stage.Drag(Stage.Player.transform.position, new Vector3(0f, 0f, 30f), 12);
 			Frames(20);
