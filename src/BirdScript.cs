@@ -639,6 +639,8 @@ public class BirdScript : MonoBehaviour
         for(int i = 0; i < pathData_.Length; ++i)
         {
             Vector3 targetPosition = pathData_[i];
+            // The bird stays at baseHeight, so a waypoint is reached by its distance on the ground.
+            targetPosition.y = baseHeight;
         
             // A waypoint counts as reached within 2.3 units. The squared distance is compared to
             // avoid a square root.
@@ -713,6 +715,9 @@ public class BirdScript : MonoBehaviour
 
         iTween.Stop(gameObject);
         StopAllCoroutines();
+        // A dagger still in flight is dropped, so its hit cannot land after the bird is dead.
+        iTween.Stop(throwWeapon);
+        throwWeapon.active = false;
 
         deathCheckTime = 0.0f;
         

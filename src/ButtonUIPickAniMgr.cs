@@ -159,12 +159,13 @@ public class ButtonUIPickAniMgr : MonoBehaviour {
 	{
 		// Reads localScale before ScaleFrom changes it, so both tweens use the button's resting
 		// size.
+		Vector3 restScale = MoveObject.transform.localScale;
 		iTween.ScaleFrom(MoveObject, iTween.Hash("delay", delay, "x", (MoveObject.transform.localScale.x * Scale), "y", (MoveObject.transform.localScale.y * Scale), "time", time, 
 												 "easetype", type));
 
 		// The completion callback goes to the MainLoop object, so this manager must sit on
 		// MainLoop for OnCompleteButtonAni to be reached.
-		iTween.ScaleTo(MoveObject, iTween.Hash("delay", delay, "x", MoveObject.transform.localScale.x, "y", MoveObject.transform.localScale.y, "time", time, 
+		iTween.ScaleTo(MoveObject, iTween.Hash("delay", delay, "x", restScale.x, "y", restScale.y, "time", time, 
 											   "easetype", type, "oncomplete", "OnCompleteButtonAni", "oncompletetarget", GameObject.Find("MainLoop")));
 	}	
 

@@ -24,6 +24,8 @@ public class ExText : MonoBehaviour
 	};
 	public VAlign _vAlign = VAlign.Center;		// 디폴트는 중앙
 
+	private Mesh _mesh = null;					// 마지막 갱신에서 만든 메시
+
 	// 텍스트 갱신
 	public void SetText(string t)
 	{
@@ -49,7 +51,7 @@ public class ExText : MonoBehaviour
 	}
 
 	// 텍스트 자동 갱신(frame by frame)
-	void FixedUpdate()
+	void Update()
 	{
 		// play 모드가 아닌경우에만 갱신한다.
 		if (Application.isPlaying)
@@ -93,19 +95,20 @@ public class ExText : MonoBehaviour
 		}
 		
 		// Lines are split on a single backslash, so a literal "\n" typed into the text table
-		// becomes a break; each later piece then starts with the leftover 'n'.
+		// becomes a break; each later piece then starts with the leftover 'n', which is dropped.
 		string[] strSeparatorArray = _text.Split(new char[] { '\\' });
 		foreach (string text in strSeparatorArray)
 		{
 			string inner_txt = text;
 
 			// Text에서 '\n'이 표시되는 것을 막음.
-			if (nLineCount++ != 0 && text.Length > 2 && text[0] == 'n') {
+			if (nLineCount++ != 0 && text.Length > 0 && text[0] == 'n') {
 				inner_txt = inner_txt.Substring(1);
 			}
 
 			// 전체 행의 길이를 구해둔다. HCenter, HRight 정렬에 필요하다.
-			Vector2 lineSize = new Vector2(0, 1);
+			// y is the height of the whole block: one unit for the first line, 1.2 for each further one.
+			Vector2 lineSize = new Vector2(0, 1 + 1.2f * (strSeparatorArray.Length - 1));
 			foreach (char c in inner_txt)	// "abcde"하나의 행을 구성한다.
 			{
 				ExChrInfo info_;
@@ -129,8 +132,8 @@ public class ExText : MonoBehaviour
 					lineOffset.x = lineSize.x * -.5f;
 					break;
 			}
-			// Every line gets the same vertical offset from a one-unit line height, so Center and
-			// Bottom shift each line on its own, not the whole block.
+			// Every line gets the same vertical offset from the block height, so Center and Bottom
+			// place the whole block.
 			switch (_vAlign)
 			{
 				case VAlign.Bottom: // 하단 정렬
@@ -161,6 +164,11 @@ public class ExText : MonoBehaviour
 			if (subMeshTriangleList[i].Count > 0)
 				mesh_.SetTriangles(subMeshTriangleList[i].ToArray(), i);
 		}
+
+		// The mesh of the last refresh is released, not left behind when the new one replaces it.
+		if (_mesh != null)
+			DestroyImmediate(_mesh);
+		_mesh = mesh_;
 
 		MeshFilter filter_ = GetComponent<MeshFilter>();
 		filter_.mesh = mesh_;

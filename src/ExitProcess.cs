@@ -85,6 +85,10 @@ public class ExitProcess : MonoBehaviour
 			return;
 		}
 
+		// The result runs once: an enter during or after the reveal starts nothing again.
+		if (renderOn || StarNum > 5)
+			return;
+
 		deltaTime = 0;
 		renderOn = true;
 

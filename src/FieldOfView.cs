@@ -527,8 +527,8 @@ public class FieldOfView : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Even-odd ray casting on the x/z plane. Appends a closing copy of the first vertex to vList,
-	/// which mutates the caller's list.
+	/// Even-odd ray casting on the x/z plane. A closing copy of the first vertex is appended to vList
+	/// for the walk and removed again, so the caller's list keeps its length.
 	/// </summary>
 	private bool IsInPolygon(Vector3 pos, List<Vector3> vList)
 	{
@@ -552,6 +552,7 @@ public class FieldOfView : MonoBehaviour
 			}
 		}
 		
+		vList.RemoveAt(n);
 		return (j & 1) == 1;
 	}
 

@@ -132,8 +132,7 @@ public class FollowCharacter : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The AttackCamera switches this camera off itself; it is enabled here because its Start
-	/// leaves it disabled.
+	/// The AttackCamera switches this camera off and itself on.
 	/// </summary>
 	public void AttackCameraOn()
 	{
@@ -143,7 +142,6 @@ public class FollowCharacter : MonoBehaviour
 		}
 		
 		Debug.Log("FollowCharacter : AttackCameraOn");
-		attackCamera.enabled = true;
 		attackCamera.AttackCameraOn();
 	}
 	

@@ -118,10 +118,10 @@ public class LogoFadeInOut : MonoBehaviour {
 	}	
 	
 	void FadeInOutProcessForLogo(int logoIdx){
-			// In step 0 a new coroutine starts on every fixed step until one finishes and sets
-			// step to 1.
+			// Step 0 starts one fade-in; step 2 then waits until it finishes and sets step to 1.
 			if(step == 0){
 				StartCoroutine(FadeOutProcess(logoRenderer[logoIdx],1,0.01f));
+				step = 2;
 			}else if(step == 1){
 				time += Time.deltaTime;
 				// Holds the logo fully shown for limitTime, 1.5 seconds, then starts fading it

@@ -155,6 +155,8 @@ public class MonarchScript : MonoBehaviour {
 		for (int i=0; i < pathData_.Length; i++)
 		{
 			Vector3 targetPosition = pathData_[i];
+			// The walker stays at baseHeight, so a node is reached by its distance on the ground.
+			targetPosition.y = baseHeight;
 			while ((targetPosition - myTransform.position).sqrMagnitude > 5.29f)
 			{
 				ninjaAnimation.SetAnimationSpeed(walkAnimationSpeed);

@@ -343,6 +343,8 @@ public class ParrotScript : MonoBehaviour {
 		
 		
 		iTween.MoveTo(throwWeapon, iTweenHash);
+		// Thrown once: the bird waits in NonAction while the weapon flies to the player.
+		state = ParrotState.NonAction;
 	}
 
 	void CompleteWeaponThrow() {

@@ -179,6 +179,8 @@ public class PathFollow : MonoBehaviour
 		for(int i = 0; i < pathData_.Length; ++i)
 		{
 			Vector3 targetPosition = pathData_[i];
+			// The walker stays at baseHeight, so a point is reached by its distance on the ground.
+			targetPosition.y = baseHeight;
 
 			// A point counts as reached within 2.3 units, compared squared (5.29) to avoid a
 			// square root.
@@ -675,6 +677,9 @@ public class PathFollow : MonoBehaviour
 		SoundManager.Instance().EffectSound().PlayDieSound();
 		iTween.Stop(gameObject);
 		StopAllCoroutines();
+		// A dagger still in flight is dropped, so its hit cannot land after the guard is dead.
+		iTween.Stop(throwWeapon);
+		throwWeapon.active = false;
 		deathCheckTime = 0;
 		state = NinjaState.Death;
 		FovOff();

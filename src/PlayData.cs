@@ -183,7 +183,7 @@ public class PlayData : MonoBehaviour
 		// StageInfo.stageMax 가 변경되면 StageMax+1 보다 크던지 작던지.. 우리 맞게 값을 바꿔줌.
 		int stageInfoSize = playData.playData.stageInfo.Length;
 		// Resizes saves made with another stageMax: truncates extra stages and fills missing ones
-		// with defaults, which stay locked.
+		// with defaults, the first stage of each new floor unlocked as in Init.
 		if(stageInfoSize != StageInfo.stageMax)
 		{
 			if(stageInfoSize > StageInfo.stageMax)
@@ -195,7 +195,11 @@ public class PlayData : MonoBehaviour
 				
 			playData.playData.stageInfo = saveStageInfo;
 			for(int i = stageInfoSize ; i < StageInfo.stageMax ; ++i)
+			{
 				playData.playData.stageInfo[i] = new StageInfo();
+				if(i%12 == 0)
+					playData.playData.stageInfo[i].open = 1;
+			}
 			
 		}
 		

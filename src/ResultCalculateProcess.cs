@@ -168,16 +168,21 @@ public class ResultCalculateProcess : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Moves the shown score 6 per fixed step toward the total; a Fire1 release jumps straight to
-	/// it, clamped at the end.
+	/// A Fire1 release, seen on the frame it happens, jumps the shown score straight to the total.
+	/// </summary>
+	void Update()
+	{
+		if(onGuiText && Input.GetButtonUp("Fire1"))
+			m_AddScoreValue = m_ScoreValue[(int)ScoreType.RESULT_BONUS];
+	}
+	
+	/// <summary>
+	/// Moves the shown score 6 per fixed step toward the total, clamped at the end.
 	/// </summary>
 	void FixedUpdate()
 	{
 		if(onGuiText)
 		{
-			if(Input.GetButtonUp("Fire1"))
-				m_AddScoreValue = m_ScoreValue[(int)ScoreType.RESULT_BONUS];
-			
 			m_AddScoreValue += AddSpeed;
 			if(m_AddScoreValue >= m_ScoreValue[(int)ScoreType.RESULT_BONUS])
 				m_AddScoreValue = m_ScoreValue[(int)ScoreType.RESULT_BONUS];

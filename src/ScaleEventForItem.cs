@@ -45,7 +45,7 @@ public class ScaleEventForItem : MonoBehaviour {
 		hash.Add("x",targetScaleX);
 		hash.Add("y",targetScaleY);
 		hash.Add("z",targetScaleZ);
-		hash.Add("time",0.8f);
+		hash.Add("time",time);
 		
 		hash.Add("easetype","easeoutelastic");
 		

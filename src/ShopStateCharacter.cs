@@ -426,16 +426,20 @@ public class ShopStateCharacter : StateBase {
 			SwitchMaterial();
 			
 			GameObject icon = GameObject.Find( "CharicIcon" );
-			SetChildNameActive( m_LockIconName, icon , false );
-			// A purchase can finish after the player has moved to another character, so that
-			// character's icon and equip button are only shown if it is still on screen.
+			// A purchase can finish after the player has moved to another character, so the lock,
+			// the icon and the buy and equip buttons only change if the bought one is on screen.
 			if( m_CurCharicNum == buyCharacter )
+			{
+				SetChildNameActive( m_LockIconName, icon , false );
 				SetChildNameActive( m_IconName[buyCharacter] , icon , true );
+			}
 			
 			GameObject inst = GameObject.Find( "ShopBaseUI" );
-			SetChildNameActive( "shop_buy", inst , false );
 			if( m_CurCharicNum == buyCharacter )
+			{
+				SetChildNameActive( "shop_buy", inst , false );
 				SetChildNameActive( "shop_equip", inst , true );
+			}
 			
 			ShowCharicDollor();
 		}

@@ -23,6 +23,9 @@ public class ShowNumberTexture
     public void CreateNumber(int number, float gap)
     {
         m_NumberObject = Object.Instantiate(Resources.Load("UI/Number/NumberTexture")) as GameObject;
+        // A new object is laid out as the prefab is, so nothing drawn before counts for it.
+        m_CurNumber = 0;
+        m_CurDigitNum = m_MaxDigitNum;
 
         m_WidGap = gap;
 
@@ -90,6 +93,8 @@ public class ShowNumberTexture
     public void CreateNumber(float number, float gap)
     {
         m_NumberObject = Object.Instantiate(Resources.Load("UI/Number/NumberTexture")) as GameObject;
+        m_fCurNumber = 0;
+        m_CurDigitNum = m_MaxDigitNum;
 
         m_WidGap = gap;
 
@@ -99,14 +104,13 @@ public class ShowNumberTexture
         m_fCurNumber = number;
 
         int DNum = SetCurDigitNum(number);
+        // A whole part of zero still needs its plane for the "0" before the point or the "s".
+        if ((int)number == 0)
+            DNum++;
 
         if (DNum != m_CurDigitNum)
         {
             m_CurDigitNum = DNum;
-
-            if (number == 0)
-                m_CurDigitNum = 1;
-
 
             SetHideNumber();
 
@@ -119,6 +123,8 @@ public class ShowNumberTexture
     public void CreateFloatNumber(float number, float gap)
     {
         m_NumberObject = Object.Instantiate(Resources.Load("UI/Number/NumberTexture")) as GameObject;
+        m_fCurNumber = 0;
+        m_CurDigitNum = m_MaxDigitNum;
 
         m_WidGap = gap;
 
@@ -239,14 +245,13 @@ public class ShowNumberTexture
         m_fCurNumber = number;
 
         int DNum = SetCurDigitNum(number);
+        // A whole part of zero still needs its plane for the "0" before the point or the "s".
+        if ((int)number == 0)
+            DNum++;
 
         if (DNum != m_CurDigitNum)
         {
             m_CurDigitNum = DNum;
-
-            if (number == 0)
-                m_CurDigitNum = 1;
-
 
             SetHideNumber();
 

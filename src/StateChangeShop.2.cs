@@ -18,7 +18,7 @@ public class StateChangeShop : StateBase
 	private bool m_OncePreSlide = true;
 	
 	/// <summary>
-	/// UI object names polled every fixed step; each one that is picked arrives back as the event
+	/// UI object names polled every frame; each one that is picked arrives back as the event
 	/// string in HandleUIEvents.
 	/// </summary>
 	private string[] m_BtnAniEventName = {
@@ -75,7 +75,7 @@ public class StateChangeShop : StateBase
 			curState.m_bEquipItem = false;			
 	}
 	
-	public override void FixedUpdate()
+	public override void Update()
 	{
 		GameObject UICam = GameObject.Find("UiCamera");
 		foreach (string ANAME in m_BtnAniEventName) 

@@ -253,6 +253,7 @@ public class ShopStateStar : StateBase
 	
 	float m_AddPicktime = 0;
 	int buyStarValue = 0;
+	int buyCoinNum = 0;
 	
 	// Use this for initialization
 	public override void Init()
@@ -335,9 +336,10 @@ public class ShopStateStar : StateBase
 		{
 		case "shop_buy":
 	        {								
-			// Stores the star count now, so BuyExtraShuriken grants the bundle shown when buy was
-			// pressed.
+			// Stores the bundle and its star count now, so RealPurchase charges and
+			// BuyExtraShuriken grants the bundle shown when buy was pressed.
 			buyStarValue = m_StarCount[m_CurCoinNum];
+			buyCoinNum = m_CurCoinNum;
 			
 			string purchaseMessage = TextDB.Instance().GetString(423);												
 			CURRENCY currency = Platform.Instance().GetCurrency();			
@@ -480,8 +482,8 @@ public class ShopStateStar : StateBase
 	
 	public void RealPurchase()
 	{
-		// Uses the bundle shown now, not the one stored when buy was pressed.
-		string purchaseStarId = IAP.Instance().GetPurchaseStarId( m_CurCoinNum );
+		// Charges the bundle stored when buy was pressed, the one whose stars are granted.
+		string purchaseStarId = IAP.Instance().GetPurchaseStarId( buyCoinNum );
 
 		IAP.PurchaseProduct(purchaseStarId, 1);	
 	}

@@ -12,7 +12,7 @@ public class StateDevelopInfo : StateBase
 		ShowCurStateUi(true);
 	}
 	
-	public override void FixedUpdate()
+	public override void Update()
 	{
 		GameObject UICam = GameObject.Find("UiCamera");
 		PickUiObject( UICam.camera, "button_back");		

@@ -63,7 +63,7 @@ public class StateLoading : StateBase
 		}
 	}
 	
-	public override void FixedUpdate()
+	public override void Update()
 	{
 		m_AddLoadTime += Time.deltaTime;
 		if( m_OnceChangeTex == true && Application.isLoadingLevel == false )

@@ -406,7 +406,7 @@ public class StateSelectChapter : StateBase
             m_PlayItweenAni = true;
         }
 
-        PlayItweenYMoveAni("TotalChapter", GoalYPos, 1.0f, 0, iTween.EaseType.easeOutCirc);
+        PlayItweenYMoveAni("TotalChapter", GoalYPos, 1.0f, AniDelaySec, iTween.EaseType.easeOutCirc);
     }
 
     private void OpenLockChapter()

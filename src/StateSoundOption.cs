@@ -29,9 +29,8 @@ public class StateSoundOption : StateBase
         m_Sfxvolume = SoundManager.Instance().GetEffectVolume();
     }
 	
-    public override void FixedUpdate()
+    public override void Update()
     {
-        // Button picking is done in FixedUpdate here, unlike the other menu states.
         GameObject UiCamera = GameObject.Find("UiCamera");
 
         // for the back button press.
@@ -49,9 +48,9 @@ public class StateSoundOption : StateBase
         Vector3 SfxPos = UiCamera.camera.WorldToScreenPoint(bgm.transform.position);
         Vector3 BgmPos = UiCamera.camera.WorldToScreenPoint(sfx.transform.position);
         float BgmXParseAdd = SfxPos.x + m_widthGap * GameData.m_WidthRate;
-        // Screen Y grows upward while GUI Y grows downward, so offsets are scaled by the screen
-        // rate rather than converted.
-        float BgmYParseAdd = SfxPos.y + m_HeightGap * GameData.m_HeightRate;
+        // Screen Y grows upward while GUI Y grows downward, so the label's y is flipped into GUI
+        // space; the offset is scaled by the screen rate.
+        float BgmYParseAdd = (Screen.height - SfxPos.y) + m_HeightGap * GameData.m_HeightRate;
         float SfxXParseAdd = SfxPos.x + m_widthGap * GameData.m_WidthRate;
         // The sfx slider keeps the same vertical spacing from the bgm slider as the two labels
         // have on screen.

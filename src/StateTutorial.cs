@@ -51,10 +51,10 @@ public class StateTutorial : StateBase
         }
     }
     /// <summary>
-    /// Button pick animations are polled here for each name in m_BtnAniEventName, so a new button
-    /// must be added to that array.
+    /// Button pick animations are polled here, every frame from Update, for each name in
+    /// m_BtnAniEventName, so a new button must be added to that array.
     /// </summary>
-    public override void FixedUpdate()
+    void PickButtons()
     {        
         GameObject CamObj = GameObject.Find("UiCamera");
 
@@ -65,6 +65,7 @@ public class StateTutorial : StateBase
 
     public override void Update()
     {
+        PickButtons();
         MoveSlideLevel(); // 슬라이드 이동
 
         // tween 에니메이션이 실행되는 중에 다른 터치 이벤트가 들어오는것을 막기위해         

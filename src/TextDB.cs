@@ -151,7 +151,7 @@ public class TextDB : MonoBehaviour {
 	{
 		TextAsset textData = Resources.Load("LocalFile/Script", typeof(TextAsset)) as TextAsset;
 		string textCsv = Encoding.UTF8.GetString(textData.bytes);
-		// Splits on newline only; a trailing carriage return stays on the last cell of each row.
+		// Splits on newline; a trailing carriage return is trimmed from each row below.
 		string[] rows = textCsv.Split("\n"[0]);
 		
 		foreach (string row in rows)
@@ -160,7 +160,7 @@ public class TextDB : MonoBehaviour {
 			if(row.Length <= 1)
 				continue;
 			
-			string[] data = row.Split(',');
+			string[] data = row.TrimEnd('\r').Split(',');
 			string[] value = new string[data.Length];
 			int valueIdx = 0;
 			// Column 0 is the id; the remaining cells become the per-language strings.

@@ -221,10 +221,10 @@ public class TrapProcess : MonoBehaviour {
 				// already spotted by an enemy does not trigger it either.
 				if(CharacterManager.Instance().IsSitStatePlayer() == false)
 				{
-					if(CharacterManager.Instance().IsDiscoveredByEnemy() == false)
+					// Does not restart the rise while it is playing or once the trap is up, since
+					// stay events keep calling this.
+					if(CharacterManager.Instance().IsDiscoveredByEnemy() == false && trapState != TrapActionState.UpIdle)
 					{
-						// Does not restart the rise clip while it is already playing, since stay
-						// events keep calling this.
 						if(trapAnimation.GetPlayAnimationName() != "TrapToOn")
 						{
 							trapAnimation.PlayAnimation("TrapToOn");

@@ -24,7 +24,7 @@ public class TutorialScriptForMove : MonoBehaviour {
 		
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		// Treats a camera far plane above 0.5 as the view being on; nothing runs before that.
 		if(Camera.main.far > 0.5f) // VIEW ON

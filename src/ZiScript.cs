@@ -210,6 +210,8 @@ public class ZiScript : MonoBehaviour
         for (int i = 0; i < pathData_.Length; i++ )
         {
             Vector3 targetPosition = pathData_[i];
+            // The walker stays at baseHeight, so a point is reached by its distance on the ground.
+            targetPosition.y = baseHeight;
 
             // A point counts as reached within 2.3 units (2.3 squared is 5.29), which keeps the
             // walker from circling a point it cannot land on exactly.
@@ -675,6 +677,9 @@ public class ZiScript : MonoBehaviour
 
         iTween.Stop(gameObject);
         StopAllCoroutines();
+        // A dagger still in flight is dropped, so its hit cannot land after the guard is dead.
+        iTween.Stop(throwWeapon);
+        throwWeapon.active = false;
 
         deathCheckTime = 0.0f;
         state = ZiState.Death;

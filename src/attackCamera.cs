@@ -52,6 +52,8 @@ public class AttackCamera : MonoBehaviour {
 	{
 		followCharacter.SetGameCamera(false);
 		attackCamera.enabled = true;
+		// Start left this component off; LateUpdate tracks the player while the zoom is on.
+		enabled = true;
 		
 		// Snaps to the parent pose before the tween, so the zoom always starts from the follow
 		// camera.
@@ -88,6 +90,10 @@ public class AttackCamera : MonoBehaviour {
 			if(Vector3.SqrMagnitude(myTransform.position - CharacterManager.Instance().myTransform.position) > Vector3.SqrMagnitude(myTransform.position - hit.point))
 			{
 				wall.renderer.material.shader = addtiveShader;
+			}
+			else
+			{
+				wall.renderer.material.shader = wallOriginShader;
 			}
 		}else{
 			wall.renderer.material.shader = wallOriginShader;

@@ -34,6 +34,7 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Engine.Reset();
+			Engine.frameTime = 0.02f;
 			SaveDir = Path.Combine(Path.GetTempPath(), "ninja-tests", Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = SaveDir;
 			Application.systemLanguage = SystemLanguage.English;

@@ -39,10 +39,11 @@ namespace Game.Tests
 			Frames(1);
 			Assert.True(back.active && bgmLabel.active);
 
-			// The music slider's rect as the state lays it out beside the "bgm" label (GUI y from the top).
+			// The music slider's rect as the state lays it out beside the "bgm" label (GUI y from the
+			// top, so the label's screen y is flipped): it ends level with the label.
 			Vector3 label = cam.WorldToScreenPoint(bgmLabel.transform.position);
 			float x = label.x + 100f * GameData.m_WidthRate, w = 300f * GameData.m_WidthRate;
-			float y = label.y - 50f * GameData.m_HeightRate, h = 50f * GameData.m_HeightRate;
+			float y = Screen.height - label.y - 50f * GameData.m_HeightRate, h = 50f * GameData.m_HeightRate;
 			Input.mousePosition = new Vector3(x + 0.2f * w, Screen.height - (y + h / 2));
 			Input.SetMouseButton(0, true);
 			Engine.Step();

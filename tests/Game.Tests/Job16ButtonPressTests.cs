@@ -24,7 +24,7 @@ namespace Game.Tests
 
 			// A quick tap: the button pops to 1.3 times its size, the page turns when the pop ends.
 			Input.mousePosition = cam.WorldToScreenPoint(next.transform.position);
-			Finger(true);
+			Finger(true, 2);
 			Assert.InRange(next.transform.localScale.x, 1.1f, 1.3f);
 			Finger(false);
 			Assert.Equal(-1100f, strip.transform.position.x);

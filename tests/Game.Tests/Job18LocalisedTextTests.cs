@@ -77,6 +77,10 @@ namespace Game.Tests
 			Assert.Equal(new int[] { 0, 1, 2, 1, 3, 2, 4, 5, 6, 5, 7, 6 }, mesh.GetTriangles(0));
 			Assert.Equal(new Vector2(0.125f, 0.875f), mesh.uv[3]);
 			Assert.Same(text._font._materials[0], text.renderer.sharedMaterial);
+			// A new text builds a new mesh and releases the old one.
+			text.SetText("了終");
+			Assert.False((bool)mesh);
+			Assert.Equal(8, text.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 
 			Mesh jpn, eng;
 			GameObject sign = Sign(out jpn, out eng);

@@ -34,11 +34,23 @@ namespace Game.Tests
 			Assert.Equal("- - - 05@-6 00@0 07@6", Shown(score));
 			score.SetNumber(0);
 			Assert.Equal("- - - - - 00@0", Shown(score));
+			// A number made again on the same counter is drawn in full on its new object.
+			score.CreateNumber(4321, 6);
+			Assert.Equal("- - 04@-9 03@-3 02@3 01@9", Shown(score));
+			score.CreateNumber(4321, 6);
+			Assert.Equal("- - 04@-9 03@-3 02@3 01@9", Shown(score));
+			score.CreateNumber(1234, 6);
+			Assert.Equal("- - 01@-9 02@-3 03@3 04@9", Shown(score));
 
 			// A clear time: whole seconds, a point and the tenth at two thirds of the gap, then "s".
 			ShowNumberTexture time = new ShowNumberTexture();
 			time.CreateNumber(12.34f, 6);
 			Assert.Equal("- 01@-12 02@-6 point@-2 03@2 s@8", Shown(time));
+			// A whole part of zero keeps its 0.
+			time.SetNumber(0f);
+			Assert.Equal("- - - - 00@-3 s@6", Shown(time));
+			time.SetNumber(0.5f);
+			Assert.Equal("- - 00@-9 point@-5 05@-1 s@5", Shown(time));
 			// A dollar price ends in its hundredth 9 instead.
 			ShowNumberTexture price = new ShowNumberTexture();
 			price.CreateFloatNumber(2.99f, 6);

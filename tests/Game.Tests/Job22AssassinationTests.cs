@@ -31,6 +31,7 @@ namespace Game.Tests
 				attacked = Stage.AttackCam.camera.enabled;
 			}
 			Assert.True(attacked);
+			Assert.True(Stage.AttackCam.enabled);
 			Assert.False(Stage.MainCamera.camera.enabled);
 			Assert.False(Stage.Ninja.IsPlayerWalk());
 			Assert.InRange(Vector3.Distance(Stage.Player.transform.position, guard.transform.position), 0f, 4.5f);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,17 @@ namespace Game.Tests
 			Assert.False(fov.IsPositionInFieldOfView(new Vector3(0f, 3f, 8f), 3f));
 			Assert.False(fov.IsPositionInFieldOfView(new Vector3(-9f, 3f, 2f), 3f));
 			Assert.False(fov.IsPositionInFieldOfView(new Vector3(3f, 3f, 12f), 3f));
+
+			// Off screen the outline is kept as it is, however often the enemy asks.
+			fov.renderer.enabled = false;
+			List<Vector3> outline = (List<Vector3>)typeof(FieldOfView).GetField("fieldOfViewVertex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fov);
+			int corners = outline.Count;
+			for (int i = 0; i < 20; i++)
+			{
+				Assert.True(fov.IsPositionInFieldOfView(new Vector3(3f, 3f, 8f), 3f));
+				Engine.Step();
+			}
+			Assert.Equal(corners, outline.Count);
 			NoErrors();
 		}
 	

@@ -107,6 +107,48 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void APatrolNodeAboveTheGroundIsReachedAndTheWalkEnds()
+		{
+			UnityEngine.Random.seed = 7;
+			Stage.Build();
+			MonarchScript lord = Stage.Enemy<MonarchScript>("Lord", new Vector3[] { new Vector3(30f, 0f, 30f), new Vector3(30f, 3f, 17f), new Vector3(30f, 0f, 4f) }, e =>
+			{
+				e.idleMinTime = e.idleMaxTime = 0.2f;
+				e.startYRotation = 180f;
+			});
+			Stage.Begin();
+
+			Assert.True(Stage.Until(() => lord.state == MonarchScript.MonarchState.Walk, 100));
+			Assert.True(Stage.Until(() => lord.state == MonarchScript.MonarchState.Idle, 300));
+			Assert.Equal(0f, lord.transform.position.y);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ABirdKilledWhileItsDaggerFliesLandsNoHit()
+		{
+			Stage.Build();
+			// A low wall hides the crouch height, so the bird throws rather than dashes.
+			Stage.Obstacle("LowWall", new Vector3(0f, 0.4f, 11f), new Vector3(4f, 0.8f, 1f));
+			BirdScript bird = Stage.Enemy<BirdScript>("Bird", new Vector3[] { new Vector3(0f, 0f, 14f), new Vector3(0f, 0f, 24f) }, e =>
+			{
+				e.idleMinTime = e.idleMaxTime = 1000f;
+				e.startYRotation = 180f;
+				e.deathType = BirdScript.DeathType.DEATH_TEMPORARY;
+			});
+			Stage.Begin();
+
+			Stage.Drag(Stage.Player.transform.position, new Vector3(0f, 0f, 8f), 10);
+			Assert.True(Stage.Until(() => bird.throwWeapon.active, 300));
+			bird.Death();
+			Frames(30);
+			Assert.DoesNotContain("HitedByEnemy", Stage.Sfx.played);
+			Assert.Equal(BirdScript.BirdState.RevivalWait, bird.state);
+			Assert.False(bird.throwWeapon.active);
+			NoErrors();
+		}
+
+		[Fact]
 		public void WhileOneGuardHasFoundThePlayerTheOthersStandStillUntilTheRespawn()
 		{
 			UnityEngine.Random.seed = 7;

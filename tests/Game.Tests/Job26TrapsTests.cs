@@ -137,6 +137,7 @@ namespace Game.Tests
 		{
 			BuildLevel();
 			TrapProcess spikes = Spikes(new Vector3(0f, 0f, 8f));
+			spikes.animation["TrapToOn"].length = 0.3f;
 			StartGame();
 			Tap(MainCam.WorldToScreenPoint(Player.transform.position));
 			Assert.True(Ninja.IsSitStatePlayer());
@@ -149,6 +150,12 @@ namespace Game.Tests
 			Frames(5);
 			Assert.False(Ninja.IsSitStatePlayer());
 			Assert.Equal(1, Count("HitByTrap"));
+			// Once risen the spikes stay up under him, until the respawn takes him off them.
+			Frames(25);
+			Assert.Equal(TrapProcess.TrapActionState.UpIdle, spikes.GetTrapActionState());
+			Frames(10);
+			Assert.Equal(TrapProcess.TrapActionState.UpIdle, spikes.GetTrapActionState());
+			Assert.Equal("TrapOnIdle", spikes.GetComponent<NinjaAnimation>().GetPlayAnimationName());
 			NoErrors();
 		}
 	}

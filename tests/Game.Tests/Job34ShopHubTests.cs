@@ -57,6 +57,12 @@ namespace Game.Tests
 			Assert.False(GameData.m_bCharicRotate);
 			Assert.Equal(184f, zin.eulerAngles.y, 2);
 
+			// At twice the fixed step's rate a quick tap, down on one frame and up on the next,
+			// still counts.
+			Engine.frameTime = 0.01f;
+			Tap(UiCam.WorldToScreenPoint(GameObject.Find("item").transform.position));
+			Frames(40);
+			Assert.Equal(ShopStateHandler.SHOPSTATE.SHOP_STATE_ITEM, Shop.CurrentStateIndex);
 			NoErrors();
 		}
 	}

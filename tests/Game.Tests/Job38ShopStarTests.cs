@@ -31,6 +31,16 @@ namespace Game.Tests
 			Assert.Equal(50, Shown(hub, "m_CurStar"));
 			// Past the gate of chapter 2 (30 stars), short of chapter 3 (55).
 			Assert.InRange(PlayData.Instance().GetAllStarCnt(), GameData.m_OpenChapterStarnum[0], GameData.m_OpenChapterStarnum[1] - 1);
+
+			// The set charged is the one shown when buy was pressed, though the page moved on since.
+			TapUi("shop_buy");
+			TapUi("NextItemTypeCube");
+			Assert.Equal(20, Shown(stars, "m_StarNumTex"));
+			IABAndroid.SucceedNextPurchase();
+			EtceteraAndroidManager.ClickAlertButton(Text(424));
+			Frames(2);
+			Assert.Equal(IABAndroid.purchaseRequests[1], IABAndroid.purchaseRequests[2]);
+			Assert.Equal(100, BagData.Instance().GetExtraShuriken());
 			NoErrors();
 		}
 	}

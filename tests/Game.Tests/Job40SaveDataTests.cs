@@ -151,7 +151,9 @@ namespace Game.Tests
 			BagData.Instance().SettingItemForUse(ITEM_INDEX.MANTLE_10);
 			Assert.Equal((int)ITEM_INDEX.MANTLE_10, BagData.Instance().GetUseableItem());
 			Assert.Equal(1, PlayData.Instance().GetPlayStageInfo(24).open);
-			Assert.Equal(0, PlayData.Instance().GetPlayStageInfo(25).open);
+			// Stages added since open as a new game's do: the first of each floor.
+			Assert.Equal(1, PlayData.Instance().GetPlayStageInfo(25).open);
+			Assert.Equal(0, PlayData.Instance().GetPlayStageInfo(26).open);
 			Assert.Equal(3, PlayData.Instance().GetFloorStarCnt(2));
 			Assert.Equal(3, PlayData.Instance().GetAllStarCnt());
 			Assert.True(NtData.Instance().IsNeedConfirm());
