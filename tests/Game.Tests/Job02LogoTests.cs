@@ -14,13 +14,7 @@ namespace Game.Tests
 		{
 			Engine.RegisterLevel("LogoSample", 2, () =>
 			{
-				GameObject services = new GameObject("TextDB");
-				services.AddComponent<Platform>().androidMarket = market;
-				services.AddComponent<TextDB>();
-				services.AddComponent<NtData>();
-				services.AddComponent<TapjoyManager>();
-				services.AddComponent<FlurryManager>();
-				services.AddComponent<OpenFeintManager>();
+				LogoServices(market);
 
 				GameObject root = new GameObject("LogoScene");
 				Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
@@ -43,6 +37,18 @@ namespace Game.Tests
 				fade.gameRating = m_Rating;
 			});
 			MainLoop();
+		}
+
+		// The kept service object with the modules the logo starts.
+		internal static void LogoServices(ANDROID_MARKET market)
+		{
+			GameObject services = new GameObject("TextDB");
+			services.AddComponent<Platform>().androidMarket = market;
+			services.AddComponent<TextDB>();
+			services.AddComponent<NtData>();
+			services.AddComponent<TapjoyManager>();
+			services.AddComponent<FlurryManager>();
+			services.AddComponent<OpenFeintManager>();
 		}
 
 		static float Alpha(Renderer logo)

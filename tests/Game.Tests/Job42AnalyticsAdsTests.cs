@@ -8,13 +8,7 @@ namespace Game.Tests
 		// The kept service object with the modules, and the banner parent.
 		static void Services(ANDROID_MARKET market)
 		{
-			GameObject services = new GameObject("TextDB");
-			services.AddComponent<Platform>().androidMarket = market;
-			services.AddComponent<TextDB>();
-			services.AddComponent<NtData>();
-			services.AddComponent<TapjoyManager>();
-			services.AddComponent<FlurryManager>();
-			services.AddComponent<OpenFeintManager>();
+			Job02LogoTests.LogoServices(market);
 			new GameObject("MobclixParent").AddComponent<MobclixParent>();
 		}
 
