@@ -529,9 +529,12 @@ public class CharacterManager : MonoBehaviour
 		if(path.Length != 0)
 		{
 			targetPosition = path[path.Length - 1];
-			// The final point is chased until within 2 units (squared 4.0). This loop has no stuck
-			// counter, so it only ends when that distance is reached or the coroutine is stopped.
-			while((targetPosition - myTransform.position).sqrMagnitude > 4.0f)
+			// The final point is chased until within 2 units (squared 4.0), or given up after six
+			// stuck steps as the waypoints are.
+			float beforeSqrMagnitude = 0.0f;
+			float sqrMagnitude = (targetPosition - myTransform.position).sqrMagnitude;
+			int exceptionCnt = 0;
+			while(sqrMagnitude > 4.0f)
 			{
 				OnUpdateForMoveToCharacter();
 				yield return new WaitForSeconds(0.01f);
@@ -552,6 +555,16 @@ public class CharacterManager : MonoBehaviour
 				Vector3 beforePosition = myTransform.position;
 				beforePosition.y = 0.1f;
 				myTransform.position = beforePosition;
+
+				beforeSqrMagnitude = sqrMagnitude;
+				sqrMagnitude = (targetPosition - myTransform.position).sqrMagnitude;
+				if(beforeSqrMagnitude - sqrMagnitude < gapForNextPosition)
+				{
+					exceptionCnt++;
+
+					if(exceptionCnt > 5)
+						break;
+				}
 			}
 		}
 
