@@ -1644,9 +1644,9 @@ public class CharacterManager : MonoBehaviour
 
 		Vector3 myPosition = myTransform.position;
 		float minSqrMagnitude = 100000.0f;
-		// Search and copy both skip the first two points and the last one, matching WalkToPath's
-		// index range. The trimmed list then drops the final point and begins at what the walk
-		// treats as index 0, so the walk skips two more.
+		// The search skips the first two points and the last one, matching WalkToPath's index
+		// range. The copy keeps the two points before the nearest one and the final point, so the
+		// walk starts at the nearest point and still ends where the finger was released.
 		int putIndex = 2;
 		int length = path.Length - 1;
 		
@@ -1665,7 +1665,7 @@ public class CharacterManager : MonoBehaviour
 		
 		posList.Clear();
 		
-		for(int i = putIndex; i < length; i++)
+		for(int i = putIndex - 2; i <= length; i++)
 		{
 			posList.Add(path[i]);
 		}
@@ -1827,8 +1827,9 @@ public class CharacterManager : MonoBehaviour
 	private void ShowItemParticle(string particlePath)
 	{
 		GameObject temp = (GameObject)Resources.Load(particlePath, typeof(GameObject));
-		// Only one item particle is tracked; starting a second power-up replaces the reference,
-		// leaving the earlier particle under the player.
+		// Only one item particle is tracked; starting a second power-up replaces the earlier one.
+		if(itemParticle)
+			Destroy(itemParticle);
 		itemParticle = Instantiate(temp) as GameObject;
 		itemParticle.transform.parent = myTransform;
 		itemParticle.transform.position = myTransform.position;
