@@ -1335,6 +1335,8 @@ public class CharacterManager : MonoBehaviour
 		MoveStopCharacter();
 		
 		SetNinjaState(NinjaState.Attack);
+		// Each attack starts at its opening phase, even if a trap or discovery cut the last one off.
+		attackFinished = false;
 		ninjaAnimation.PlayAnimation("Attack" + attackIdx);		 
 		
 		SetIgnoreAllTouchEvent(true);

@@ -47,6 +47,23 @@ namespace Game.Tests
 			Assert.Same(Stage.MainCamera.camera, Camera.main);
 			NoErrors();
 		}
+
+		[Fact]
+		public void AGuardAfterATrapHitDuringTheSwingIsStillKilled()
+		{
+			Stage.Build();
+			Guard("First", new Vector3(0f, 0f, 10f), 0.5f);
+			PathFollow next = Guard("Next", new Vector3(30f, 0f, 10f), 0.5f);
+			Stage.Begin();
+
+			Stage.Drag(Stage.Player.transform.position, new Vector3(0f, 0f, 9f), 12);
+			Assert.True(Stage.Until(() => Stage.Sfx.played.Contains("die1"), 200));
+			Assert.True(Stage.Ninja.HitByTrap());
+			Frames(200);
+			Stage.Drag(Stage.Player.transform.position, new Vector3(30f, 0f, 9f), 12);
+			Frames(300);
+			Assert.False((bool)next);
+		}
 	
 		[Fact]
 		public void SwingOutOfRangeMissesAndASideAttackKeepsTheGameCamera()
