@@ -139,6 +139,8 @@ public class StateChangeShop : StateBase
 			{	
 				GameData.CurrentStage--;
 				Singleton<GameStateHandler>.Instance.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU);
+				Singleton<ShopStateHandler>.Instance.SwitchState(ShopStateHandler.SHOPSTATE.SHOP_STATE_NONE);
+				Singleton<ShopStateHandler>.Instance.Update();
 				return;
 			}
 			

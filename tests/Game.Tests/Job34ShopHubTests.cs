@@ -65,5 +65,25 @@ namespace Game.Tests
 			Assert.Equal(ShopStateHandler.SHOPSTATE.SHOP_STATE_ITEM, Shop.CurrentStateIndex);
 			NoErrors();
 		}
+
+		[Fact]
+		public void PlayAfterTheLastStageClosesTheShopPageOnItsWayToTheMenu()
+		{
+			EnterShop();
+			// Reached from the pause menu, the way out is play.
+			States.m_FromInGameGoState = GameStateHandler.GAMESTATE.GAME_STATE_CHANGESHOP;
+			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_CHANGESHOP);
+			Frames(3);
+			TapUi("item");
+			Assert.True(Shows("ItemBase", "PreItemTypeCube"));
+
+			GameData.CurrentStage = GameData.MAX_STAGENUM;
+			TapUi("Shop_button_play");
+			Frames(3);
+			Assert.Equal(GameData.MAX_STAGENUM, GameData.CurrentStage);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, States.CurrentStateIndex);
+			Assert.Equal(ShopStateHandler.SHOPSTATE.SHOP_STATE_NONE, Shop.CurrentStateIndex);
+			Assert.False(Shows("ItemBase", "PreItemTypeCube"));
+		}
 	}
 }
