@@ -134,6 +134,8 @@ public class ControllerManager : MonoBehaviour {
 
 		        // The ENDED state for the current MOVED state, relying on the enum order.
 		        m_controlStates[m_currentState+1].Invoke(ray);
+		        // The touch is over; a press the guards above skipped must not end this one again.
+		        isTouchBegan = false;
 	        }
 		}
 		else{

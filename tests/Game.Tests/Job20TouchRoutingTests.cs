@@ -81,5 +81,25 @@ namespace Game.Tests
 			Stage.Release(press);
 			NoErrors();
 		}
+
+		[Fact]
+		public void APressHeldThroughTheKillCameraAndReleasedOnTheGroundMovesNoNinja()
+		{
+			Stage.Build();
+			PathFollow guard = Stage.Enemy<PathFollow>("Guard", new Vector3[] { new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, 20f) }, e => { e.idleMinTime = e.idleMaxTime = 1000f; });
+			((CharacterController)guard.collider).radius = 0.5f;
+			Stage.Begin();
+			Stage.Drag(Stage.Player.transform.position, new Vector3(0f, 0f, 9f), 12);
+			Assert.True(Stage.Until(() => Stage.AttackCam.camera.enabled, 100));
+
+			Vector3 ground = Stage.Player.transform.position + new Vector3(-15f, 0f, -5f);
+			Stage.Press(Stage.MainCamera.camera.WorldToScreenPoint(ground));
+			Assert.True(Stage.Until(() => !Stage.AttackCam.camera.enabled && !Stage.Ninja.IsIgnoreAllTouchEvent(), 400));
+			Vector3 before = Stage.Player.transform.position;
+			Stage.Release(Stage.Screen(ground));
+			Frames(120);
+			Assert.Equal(before, Stage.Player.transform.position);
+			NoErrors();
+		}
 	}
 }
