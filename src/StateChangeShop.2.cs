@@ -132,6 +132,7 @@ public class StateChangeShop : StateBase
 		if( Event == "Shop_button_play" )
 		{
 			ElviTec_Network.Instance().LogOut();
+			TapjoyManager.Instance().ResetQueryCheck();
 			// Play starts the next stage; past the last stage it undoes the increment and returns
 			// to the main menu.
 			GameData.CurrentStage++;

@@ -54,6 +54,11 @@ public class StateMainMenu : StateBase
 			// for the MainMenu button press.
 			foreach(string BtnName in  m_BtnAniEventName)
                 PickUiObject(UiCamera.camera, BtnName);
+
+			// A release over no button drops the pending press, as the other menus do.
+			RaycastHit upHit;
+			if (Input.GetButtonUp("Fire1") && !Physics.Raycast(UiCamera.camera.ScreenPointToRay(Input.mousePosition), out upHit, 1000f))
+				GameObject.Find("MainLoop").GetComponent<ButtonUIPickAniMgr>().SetButtonUpEvnets(null);
 		}
 		
 		// Waits for any level load to finish so the tweened objects exist before iTween targets

@@ -87,5 +87,21 @@ namespace Game.Tests
 			Assert.Equal("mission_01", Application.loadedLevelName);
 			NoErrors();
 		}
+
+		[Fact]
+		public void OnTheMainMenuAPressSlidOffPlayAndReleasedOutsideEveryButtonIsDroppedAndInfoStillOpens()
+		{
+			Camera ui = Job07MainMenuTests.EnterMenu(ANDROID_MARKET.GOOGLE_GLOBAL);
+			Frames(110);
+			Input.mousePosition = ui.WorldToScreenPoint(GameObject.Find("button_play").transform.position);
+			Finger(true, 20);
+			Input.mousePosition = new Vector3(900, 600);
+			Finger(false, 20);
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_MAINMENU, States.CurrentStateIndex);
+
+			Job07MainMenuTests.TapUi(ui, "button_info");
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_INFO, States.CurrentStateIndex);
+			NoErrors();
+		}
 	}
 }

@@ -74,5 +74,25 @@ namespace Game.Tests
 			Assert.Equal(80, BagData.Instance().GetMyCoin());
 			NoErrors();
 		}
+
+		[Fact]
+		public void PlayLeavesTheShopWithTheTnkQueryStoppedSoPointsWaitForTheNextFreeCoinPress()
+		{
+			EnterShop(ANDROID_MARKET.TSTORE);
+			// The Tnk receiver is kept across loads with the other services.
+			Object.DontDestroyOnLoad(GameObject.Find("TnkManager"));
+			States.m_FromInGameGoState = GameStateHandler.GAMESTATE.GAME_STATE_CHANGESHOP;
+			States.SwitchState(GameStateHandler.GAMESTATE.GAME_STATE_CHANGESHOP);
+			Frames(3);
+			TapUi("free_coin");
+			TapUi("Shop_button_play");
+			Assert.Equal(GameStateHandler.GAMESTATE.GAME_STATE_LOADING, States.CurrentStateIndex);
+
+			com.ralmedex.RalmedexPlugin.GrantTnkPoints(80);
+			Frames(31);
+			Assert.Equal(0, BagData.Instance().GetMyCoin());
+			Assert.Equal(80, com.ralmedex.RalmedexPlugin.TnkPoints);
+			Assert.DoesNotContain(Engine.Errors, e => e is System.InvalidCastException);
+		}
 	}
 }
