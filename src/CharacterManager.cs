@@ -1193,6 +1193,8 @@ public class CharacterManager : MonoBehaviour
 	private void InitCharacterState()
 	{
 		moveTargetPosition.HideKnifeObject();	
+		// The walk's coroutine was stopped before it could finish, so the walk ends here.
+		isMoving = false;
 	}
 
 	public bool IsSitStatePlayer()

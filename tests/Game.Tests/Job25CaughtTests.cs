@@ -44,6 +44,10 @@ namespace Game.Tests
 				Assert.Equal(round >= 10, OpenFeintFacade.achievementsUnlocked.Contains(Achievement(ACHIEVEMENT.NO_FRUSTATE)));
 			}
 			Assert.True(flashed);
+			// Each catch cut a walk short: the first tap after the respawn crouches the ninja.
+			Tap(Stage.Screen(Stage.Player.transform.position));
+			Frames(3);
+			Assert.True(Stage.Ninja.IsSitStatePlayer());
 			NoErrors();
 		}
 	
